@@ -1,0 +1,40 @@
+// Stand-in for Android.Content's receiver, clipboard and dialog types (Mono.Android).
+using System;
+
+namespace Android.Content
+{
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+    }
+
+    public class ClipData : Java.Lang.Object
+    {
+        internal string Label, Text;
+        public static ClipData NewPlainText(string label, string text) { return new ClipData { Label = label, Text = text }; }
+    }
+
+    public class ClipboardManager : Java.Lang.Object
+    {
+        internal static readonly ClipboardManager Instance = new ClipboardManager();
+        public ClipData PrimaryClip { get; set; }
+    }
+
+    public interface IDialogInterface
+    {
+        void Cancel();
+        void Dismiss();
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+        public int Which { get; }
+    }
+}
