@@ -1,58 +1,254 @@
 // Stand-in for the phone: holds the personal folder, starts the app and answers typed commands.
 // It runs the app's own classes only and prints what they put on the screen.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Android.App;
+using Android.Content.Res;
+
+using Android.Views;
+using Android.Widget;
 
 namespace Device
 {
     public class Phone
     {
         private readonly TextWriter output;
+        private readonly ActivityThread thread = ActivityThread.Current;
+        private readonly Screen screen;
 
         public Phone(string home, bool tablet, TextWriter output)
         {
             this.output = output;
             Directory.CreateDirectory(home);
-            // The app's personal folder (Environment.SpecialFolder.Personal) is HOME on this system.
+            // The app's personal folder (Environment.SpecialFolder.Personal): on .NET it is the XDG
+            // documents folder ($HOME/Documents, "" while that is missing) unless XDG_DOCUMENTS_DIR names one.
             Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(home));
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.GetFullPath(home));
+            Resources.Tablet = tablet;
+            thread.Loop.Attach();
+            screen = new Screen(output);
         }
 
-        public void Boot()
+        /// <summary>How long the device waits for background work that shows no sign of life.</summary>
+        public TimeSpan Patience { get; set; } = TimeSpan.FromMinutes(5);
+
+        private static Resources Res => Application.Context.Resources;
+
+        /// <summary>Starts the activity marked MainLauncher = true and prints the screen.</summary>
+        public void Boot(Assembly app)
         {
-            var launcher = ActivityThread.FindLauncher(typeof(AstrologicalChartsFree.Planet).Assembly);
+            var launcher = ActivityThread.FindLauncher(app);
             if (launcher == null)
+            {
                 output.WriteLine("error: the app has no launcher activity");
-            else
-                ActivityThread.Current.Start(launcher);
-            Print();
+                return;
+            }
+            Run(() => thread.Start(launcher));
+            screen.Print();
         }
 
-        /// <summary>Runs one command; false ends the session.</summary>
+        /// <summary>Runs one command and prints the screen; false ends the session.</summary>
         public bool Command(string line)
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            switch (words[0])
+            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) return true;
+            Action action;
+            try
             {
-                case "quit":
-                    return false;
-                case "back":
-                    ActivityThread.Current.Back();
-                    break;
-                case "show":
-                    break;
-                default:
-                    output.WriteLine("error: unknown command " + words[0]);
-                    return true;
+                action = Parse(w, line);
             }
-            Print();
+            catch (CommandException e)
+            {
+                output.WriteLine("error: " + e.Message);
+                return true;
+            }
+            if (action == null) return false;
+            Run(action);
+            screen.Print();
             return true;
         }
 
-        public void Print()
+        private Action Parse(string[] w, string line)
         {
-            var top = ActivityThread.Current.Top;
-            output.WriteLine(top == null ? "== (no activity)" : "== " + top.GetType().Name);
+            int Int(int i)
+            {
+                if (w.Length <= i || !int.TryParse(w[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n))
+                    throw new CommandException(w[0] + ": a number is missing");
+                return n;
+            }
+            string Arg(int i) { return w.Length > i ? w[i] : throw new CommandException(w[0] + ": an argument is missing"); }
+            switch (w[0])
+            {
+                case "quit": return null;
+                case "show": return () => { };
+                case "back": return thread.Back;
+                case "click":
+                    {
+                        var view = Find<View>(Arg(1));
+                        if (!view.Enabled) throw new CommandException(w[1] + " is disabled");
+                        return () => view.PerformClick();
+                    }
+                case "longclick":
+                    {
+                        var view = Find<View>(Arg(1));
+                        return () => view.PerformLongClick();
+                    }
+                case "text":
+                    {
+                        var view = Find<TextView>(Arg(1));
+                        string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                        string value = parts.Length > 2 ? parts[2] : "";
+                        return () => view.Text = value;
+                    }
+                case "item":
+                    {
+                        var view = Find<View>(Arg(1));
+                        int n = Int(2);
+                        if (view is AdapterView rows && (n < 0 || n >= (rows.Items?.Count ?? 0))) throw new CommandException(w[1] + " has no row " + n);
+                        switch (view)
+                        {
+                            case AbsSpinner spinner: return () => spinner.SetSelection(n);
+                            case AdapterView list: return () => list.PerformItemClick(n);
+                            case NumberPicker picker: return () => picker.Turn(n);
+                            case SeekBar bar: return () => bar.Drag(n);
+                            default: throw new CommandException(w[1] + " has no rows");
+                        }
+                    }
+                case "menu":
+                    {
+                        var top = thread.Top ?? throw new CommandException("no activity");
+                        IMenuItem item;
+                        if (Arg(1) == "home")
+                        {
+                            if (!top.ActionBar.HomeEnabled) throw new CommandException("the action bar has no home button");
+                            item = new Menu().Add(0, Android.Resource.Id.Home, 0, "home");
+                        }
+                        else
+                            item = (top.OptionsMenu as Menu)?.Items.FirstOrDefault(i => Screen.Name(i.ItemId) == w[1])
+                                ?? throw new CommandException("no menu item " + w[1]);
+                        return () => top.SelectMenuItem(item);
+                    }
+                case "tab":
+                    {
+                        var bar = thread.Top?.ActionBar;
+                        int n = Int(1);
+                        if (bar == null || n < 0 || n >= bar.Tabs.Count) throw new CommandException("no tab " + n);
+                        return () => bar.SelectTab(bar.Tabs[n]);
+                    }
+                case "dialog":
+                    {
+                        var dialog = thread.TopDialog as AlertDialog ?? throw new CommandException("no dialog");
+                        switch (Arg(1))
+                        {
+                            case "positive": return Press(dialog, AlertDialog.ButtonPositive);
+                            case "negative": return Press(dialog, AlertDialog.ButtonNegative);
+                            case "neutral": return Press(dialog, AlertDialog.ButtonNeutral);
+                            case "item":
+                                int n = Int(2);
+                                if (dialog.Items == null || n < 0 || n >= dialog.Items.Length) throw new CommandException("the dialog has no item " + n);
+                                return () => dialog.Choose(n);
+                            default: throw new CommandException("dialog: positive, negative, neutral or item N");
+                        }
+                    }
+                case "date":
+                    {
+                        var dialog = thread.TopDialog as DatePickerDialog ?? throw new CommandException("no date picker");
+                        int y = Int(1), m = Int(2), d = Int(3);
+                        return () => dialog.SetDate(y, m - 1, d);
+                    }
+                case "time":
+                    {
+                        var dialog = thread.TopDialog ?? throw new CommandException("no time picker");
+                        int h = Int(1), m = Int(2);
+                        var views = Screen.Tree(dialog.ContentView).ToList();
+                        var picker = views.OfType<TimePicker>().FirstOrDefault();
+                        var wheels = views.OfType<NumberPicker>().ToList();
+                        if (picker == null && wheels.Count < 2) throw new CommandException("no time picker");
+                        return () =>
+                        {
+                            if (picker != null) picker.SetTime(h, m);
+                            else { wheels[0].Turn(h); wheels[1].Turn(m); }
+                            if (dialog is AlertDialog alert && alert.ButtonTexts.Any(b => b.Key == AlertDialog.ButtonPositive))
+                                alert.Press(AlertDialog.ButtonPositive);
+                        };
+                    }
+                case "result":
+                    {
+                        if (thread.Picker == null) throw new CommandException("no picker is open");
+                        string path = Path.GetFullPath(line.Substring(line.IndexOf("result", StringComparison.Ordinal) + 6).Trim());
+                        return () => thread.AnswerPicker(path);
+                    }
+                case "alarms":
+                    return () =>
+                    {
+                        var alarms = thread.Alarms.List().ToList();
+                        if (alarms.Count == 0) output.WriteLine("no alarms");
+                        alarms.ForEach(output.WriteLine);
+                    };
+                case "fire":
+                    return () => output.WriteLine("fired " + thread.Alarms.Fire() + " alarm(s)");
+                default:
+                    throw new CommandException("unknown command " + w[0]);
+            }
+        }
+
+        private static Action Press(AlertDialog dialog, int which)
+        {
+            if (!dialog.ButtonTexts.Any(b => b.Key == which)) throw new CommandException("the dialog has no such button");
+            return () => dialog.Press(which);
+        }
+
+        /// <summary>The view with that id name on the top dialog, or else on the top activity's screen.</summary>
+        private T Find<T>(string name) where T : View
+        {
+            int id = Res.GetIdentifier(name, "id", null);
+            if (id == 0 && name.StartsWith("android:")) id = name == "android:text1" ? Android.Resource.Id.Text1 : 0;
+            if (id == 0) throw new CommandException("unknown id " + name);
+            var dialog = thread.TopDialog;
+            var roots = dialog != null
+                ? new[] { dialog.ContentView, (dialog as AlertDialog)?.CustomTitle }
+                : new[] { thread.Top?.DecorView };
+            var view = roots.Where(r => r != null).SelectMany(Screen.Tree).FirstOrDefault(v => v.Id == id)
+                ?? throw new CommandException("no view " + name + " on the screen");
+            return view as T ?? throw new CommandException(name + " is a " + view.GetType().Name);
+        }
+
+        /// <summary>Runs an action on the app's main thread, then lets the app settle: posted callbacks
+        /// and background work run to the end, and spinners report their selection.</summary>
+        private void Run(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Error(e); }
+            for (int pass = 0; pass < 100; pass++)
+            {
+                if (!thread.Loop.Pump(Patience, Error))
+                {
+                    output.WriteLine("error: background work still running after " + Patience.TotalSeconds + " s");
+                    return;
+                }
+                bool fired = false;
+                foreach (var list in screen.Roots().SelectMany(Screen.Tree).OfType<AdapterView>().ToList())
+                {
+                    try { fired |= list.Layout(); }
+                    catch (Exception e) { Error(e); fired = true; }
+                }
+                if (!fired) return;
+            }
+        }
+
+        private void Error(Exception e)
+        {
+            while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+            output.WriteLine("error: " + Screen.Describe(e));
+        }
+
+        private class CommandException : Exception
+        {
+            public CommandException(string message) : base(message) { }
         }
     }
 }

@@ -20,16 +20,18 @@ namespace Device
                 else file = args[i];
             }
             TextReader input = file == null ? Console.In : new StreamReader(file);
-            var phone = new Phone(home, tablet, Console.Out);
-            phone.Boot();
+            var output = Console.Out;
+            var phone = new Phone(home, tablet, output);
+            phone.Boot(typeof(AstrologicalChartsFree.Planet).Assembly);
             string line;
             while ((line = input.ReadLine()) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                Console.Out.WriteLine("> " + line);
+                output.WriteLine("> " + line);
                 if (!phone.Command(line)) break;
             }
+            output.Flush();
             return 0;
         }
     }

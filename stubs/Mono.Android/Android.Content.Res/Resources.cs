@@ -88,6 +88,14 @@ namespace Android.Content.Res
             return new Drawable { ResourceId = id };
         }
 
+        /// <summary>The id of a resource of the app by type and name (e.g. "id", "btnCalc"), or 0.</summary>
+        public int GetIdentifier(string name, string defType, string defPackage)
+        {
+            return ids.TryGetValue(defType + "/" + name, out int id) ? id : 0;
+        }
+
+        public string GetResourceEntryName(int resid) { return Name(resid).Name; }
+
         /// <summary>The type and name of a resource id (e.g. ("id", "btnCalc")).</summary>
         internal (string Type, string Name) Name(int id)
         {
