@@ -120,6 +120,7 @@ namespace Device
                     }
                 case "menu":
                     {
+                        if (thread.TopDialog != null) throw new CommandException("a dialog is open");
                         var top = thread.Top ?? throw new CommandException("no activity");
                         IMenuItem item;
                         if (Arg(1) == "home")
@@ -134,6 +135,7 @@ namespace Device
                     }
                 case "tab":
                     {
+                        if (thread.TopDialog != null) throw new CommandException("a dialog is open");
                         var bar = thread.Top?.ActionBar;
                         int n = Int(1);
                         if (bar == null || n < 0 || n >= bar.Tabs.Count) throw new CommandException("no tab " + n);

@@ -63,7 +63,9 @@ namespace Android.App
                 return;
             }
             Report("intent: " + intent);
-            bool pick = intent.Action == Intent.ActionGetContent || intent.Action == Intent.ActionOpenDocument || intent.Action == Intent.ActionCreateDocument;
+            // A chooser asks the user to pick the app for the intent it wraps.
+            var target = intent.Action == Intent.ActionChooser && intent.Extras.TryGetValue(Intent.ExtraIntent, out object inner) ? (Intent)inner : intent;
+            bool pick = target.Action == Intent.ActionGetContent || target.Action == Intent.ActionOpenDocument || target.Action == Intent.ActionCreateDocument;
             if (pick && request >= 0 && from is Activity caller)
             {
                 picker = (caller, request, intent);
