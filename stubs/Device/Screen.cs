@@ -132,6 +132,9 @@ namespace Device
                 case AbsSpinner s: text = s.SelectedItemPosition < 0 ? "(empty)" : "[" + s.SelectedItemPosition + "]"; break;
                 case NumberPicker p: text = Quote(p.DisplayedValues != null && p.Value - p.MinValue < p.DisplayedValues.Length ? p.DisplayedValues[p.Value - p.MinValue] : p.Value.ToString()); break;
                 case ProgressBar p: text = p.Progress + "/" + p.Max; break;
+                case ImageView i when i.Image != null:
+                    text = i.Image is int res ? "@" + Name(res) : i.Image is Bitmap bm ? "bitmap " + bm.Width + "x" + bm.Height : ((Android.Net.Uri)i.Image).LastPathSegment;
+                    break;
                 case TimePicker p: text = (int)p.CurrentHour + ":" + ((int)p.CurrentMinute).ToString("00"); break;
             }
             if (id == null && text == null && !DrawsItself(view)) return null;

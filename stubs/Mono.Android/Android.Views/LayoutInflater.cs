@@ -39,17 +39,17 @@ namespace Android.Views
                 if (layout.Name.LocalName == "merge")
                 {
                     if (root == null) throw new InvalidOperationException("<merge /> needs a root to inflate into");
-                    foreach (var child in layout.Elements()) root.AddView(Build(child));
+                    foreach (var child in layout.Elements()) root.AddView(Build(child, root));
                     return root;
                 }
-                view = Build(layout);
+                view = Build(layout, root);
             }
             if (root == null || !attachToRoot) return view;
             root.AddView(view);
             return root;
         }
 
-        private View Build(XElement element)
+        private View Build(XElement element, ViewGroup parent)
         {
             var attrs = new XmlAttributeSet(element.Attributes().Where(a => !a.IsNamespaceDeclaration)
                 .Select(a => ((a.Name.Namespace == AndroidNs ? "android:" : a.Name.Namespace == XNamespace.None ? "" : "app:") + a.Name.LocalName, a.Value)).ToList());
@@ -57,7 +57,7 @@ namespace Android.Views
             View view;
             if (tag == "include")
             {
-                view = Inflate(context.Resources.Identifier((string)element.Attribute("layout")), null);
+                view = Inflate(context.Resources.Identifier((string)element.Attribute("layout")), parent, false);
                 if (attrs["android:id"] != null) view.Id = context.Resources.Identifier(attrs["android:id"]);
                 if (attrs["android:visibility"] != null) view.Inflated(attrs, context.Resources);
                 return view;
@@ -71,9 +71,24 @@ namespace Android.Views
             else
                 view = (View)Activator.CreateInstance(type, context, attrs);
             view.Inflated(attrs, context.Resources);
+            // As on Android, a view gets layout parameters from the group it is inflated into.
+            if (parent != null)
+                view.LayoutParameters = parent is LinearLayout
+                    ? new LinearLayout.LayoutParams(Size(attrs["android:layout_width"]), Size(attrs["android:layout_height"]))
+                    : new ViewGroup.LayoutParams(Size(attrs["android:layout_width"]), Size(attrs["android:layout_height"]));
             if (view is ViewGroup group)
-                foreach (var child in element.Elements()) group.AddView(Build(child));
+                foreach (var child in element.Elements()) group.AddView(Build(child, group));
             return view;
+        }
+
+        /// <summary>A layout size in pixels: match_parent -1, wrap_content -2, or dp, sp, px.</summary>
+        private int Size(string value)
+        {
+            if (value == null || value == "wrap_content") return ViewGroup.LayoutParams.WrapContent;
+            if (value == "match_parent" || value == "fill_parent") return ViewGroup.LayoutParams.MatchParent;
+            string number = new string(value.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray());
+            float n = float.Parse(number, System.Globalization.CultureInfo.InvariantCulture);
+            return (int)Math.Round(value.EndsWith("px") ? n : n * context.Resources.DisplayMetrics.Density);
         }
 
         /// <summary>A framework view class (Android.Widget, Android.Views) or, for a dotted name, the app's own view class.</summary>
