@@ -88,13 +88,13 @@ namespace Device
                 case "back": return thread.Back;
                 case "click":
                     {
-                        var view = Find<View>(Arg(1));
+                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1);
                         if (!view.Enabled) throw new CommandException(w[1] + " is disabled");
                         return () => view.PerformClick();
                     }
                 case "longclick":
                     {
-                        var view = Find<View>(Arg(1));
+                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1);
                         return () => view.PerformLongClick();
                     }
                 case "text":
@@ -204,8 +204,9 @@ namespace Device
             return () => dialog.Press(which);
         }
 
-        /// <summary>The view with that id name on the top dialog, or else on the top activity's screen.</summary>
-        private T Find<T>(string name) where T : View
+        /// <summary>The view with that id name on the top dialog, or else on the top activity's screen;
+        /// with a row number, the view in that row of a list on the screen.</summary>
+        private T Find<T>(string name, int row = -1) where T : View
         {
             int id = Res.GetIdentifier(name, "id", null);
             if (id == 0 && name.StartsWith("android:")) id = name == "android:text1" ? Android.Resource.Id.Text1 : 0;
@@ -214,8 +215,12 @@ namespace Device
             var roots = dialog != null
                 ? new[] { dialog.ContentView, (dialog as AlertDialog)?.CustomTitle }
                 : new[] { thread.Top?.DecorView };
-            var view = roots.Where(r => r != null).SelectMany(Screen.Tree).FirstOrDefault(v => v.Id == id)
-                ?? throw new CommandException("no view " + name + " on the screen");
+            var views = roots.Where(r => r != null).SelectMany(Screen.Tree);
+            if (row >= 0)
+                views = views.OfType<AdapterView>().ToList().Where(l => row < (l.Items?.Count ?? 0))
+                    .SelectMany(l => Screen.Tree(l.Items.GetView(row, null, l)));
+            var view = views.FirstOrDefault(v => v.Id == id)
+                ?? throw new CommandException("no view " + name + (row >= 0 ? " in row " + row : "") + " on the screen");
             return view as T ?? throw new CommandException(name + " is a " + view.GetType().Name);
         }
 

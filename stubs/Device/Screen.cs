@@ -137,7 +137,7 @@ namespace Device
                     break;
                 case TimePicker p: text = (int)p.CurrentHour + ":" + ((int)p.CurrentMinute).ToString("00"); break;
             }
-            if (id == null && text == null && !DrawsItself(view)) return null;
+            if (id == null && text == null && !DrawsItself(view) && !(view is AdapterView)) return null;
             return (id != null ? "#" + id + " " : "") + view.GetType().Name + (text != null ? " " + text : "");
         }
 

@@ -26,7 +26,7 @@ namespace Android.OS
         public static int MyPid() { return Environment.ProcessId; }
 
         /// <summary>Inert: ending the app's process would end the host (the device or a test).</summary>
-        public static void KillProcess(int pid) { ActivityThread.Current.Report("killed process " + pid); }
+        public static void KillProcess(int pid) { ActivityThread.Current.Report("the app ended its process"); }
     }
 
     public static class SystemClock
