@@ -48,7 +48,7 @@ namespace Device
                 return;
             }
             Run(() => thread.Start(launcher));
-            screen.Print();
+            Print();
         }
 
         /// <summary>Runs one command and prints the screen; false ends the session.</summary>
@@ -68,7 +68,7 @@ namespace Device
             }
             if (action == null) return false;
             Run(action);
-            screen.Print();
+            Print();
             return true;
         }
 
@@ -245,6 +245,12 @@ namespace Device
                 }
                 if (!fired) return;
             }
+        }
+
+        private void Print()
+        {
+            try { screen.Print(); }
+            catch (Exception e) { Error(e); }
         }
 
         private void Error(Exception e)
