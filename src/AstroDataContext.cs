@@ -46,8 +46,8 @@ namespace AstrologicalChartsFree
         /// </summary>
         public AstroDataContext()
         {
-            astroCon = new SQLiteConnection(Path.Combine(dbPath, dbName));
-            moonCon = new SQLiteConnection(Path.Combine(dbPath, "MoonHours"));
+            astroCon = new SQLiteConnection(Path.Combine(dbPath, dbName), false);
+            moonCon = new SQLiteConnection(Path.Combine(dbPath, "MoonHours"), false);
 
             ZodType = SettingsDataContext.Sdc["IsSidZod"].ObjToInt();
             IsHelioCentr = SettingsDataContext.Sdc["CentrSyst"].ObjToBool();
@@ -1393,7 +1393,7 @@ namespace AstrologicalChartsFree
             IEnumerable<Aspect> asps = Aspect.ListActiveAspects;
             // Aspects used for the extra cusp aspects: conjunction, opposition and any aspect with
             // a symbol are left out, since the cusp loop already covers the conjunction.
-            IEnumerable<Aspect> aspsNo0180 = asps.Where(a => a.Type != AspectType.C && a.Type != AspectType.Asp180
+            IEnumerable<Aspect> aspsNo0180 = asps.Where(a => a.Type != AspectType.Asp0 && a.Type != AspectType.Asp180
                                                         && string.IsNullOrEmpty(a.Symvol));
             // Index 0 is the conjunction and index 1 the opposition. The same indexes are relied
             // on throughout, including the phases below.
@@ -1627,7 +1627,7 @@ namespace AstrologicalChartsFree
 
             Dictionary<HouseSetting, double> homesNatal = StaticAstroData.Hb.GetHouseNameAngleFull;
             IEnumerable<Aspect> asps = Aspect.ListActiveAspects;
-            IEnumerable<Aspect> aspsNo0180 = asps.Where(a => a.Type != AspectType.C && a.Type != AspectType.Asp180
+            IEnumerable<Aspect> aspsNo0180 = asps.Where(a => a.Type != AspectType.Asp0 && a.Type != AspectType.Asp180
                                                         && string.IsNullOrEmpty(a.Symvol));
             Aspect asp0 = Aspect.ListAspect[0];
             Aspect asp180 = Aspect.ListAspect[1];
@@ -2570,7 +2570,7 @@ namespace AstrologicalChartsFree
             List<TimeZoneValues> tzvs = StaticAstroData.Gdc.GetTimeZonesList(StaticAstroData.TimeZoneForMoon, dtStart, dtEnd);
 
             IEnumerable<SkyInstance> planetSettings = SkyInstance.ListSkyInst
-                    .Where(s => (s.IsFullUse0 || s.PlanetEnum < Planet.RectAsc) && 
+                    .Where(s => (s.IsFullUse0 || s.PlanetEnum < Planet.Cerera) && 
                         s.PlanetEnum != Planet.Moon && s.PlanetEnum != Planet.Earth);
 
             // Of the first nine aspects, the active ones are kept, plus every type below Asp30 in
@@ -3781,7 +3781,7 @@ namespace AstrologicalChartsFree
         {
             List<StateCicleDate> result = new List<StateCicleDate>();
             List<TimeZoneValues> tzvs = StaticAstroData.Gdc.GetTimeZonesList(StaticAstroData.GetTransitTimeZoneId(), dt1, dt2);
-            double sp2 = SpeedAdapter.GetDictPlanetAvgSpeed()[inst.PlanetEnum] * 0.1;
+            double sp2 = SpeedAdapter.GetDictPlanetAvgSpeed(IsHelioCentr)[inst.PlanetEnum] * 0.1;
 
             List<EphemerideOne> poss = astroCon.Query<EphemerideOne>("SELECT DateId, " + inst.PlanetEnum.ToString() +
                     " as Angle, DeltaSid FROM EphemeridesGeo WHERE DateId>=datetime(?) AND DateId<=datetime(?)",

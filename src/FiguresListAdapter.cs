@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using AstroGr;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -183,6 +182,36 @@ namespace AstrologicalChartsFree
         }
         static string dash = "-";
         static string sp = " ";
+
+        /// <summary>
+        /// A figure of the given type from its aspects and planets. The Id is the type with the
+        /// planets in enum order, so a figure found from several of its aspects gets one Id. The
+        /// text shared by every figure of a type is looked up in the natal interpretations by the
+        /// type.
+        /// </summary>
+        public AspectFigure(string type, int nameResId, List<AspectInfoPlanetNatal> asps, List<Planet> planets, bool listVisible)
+        {
+            Type = type;
+            Name = Application.Context.GetString(nameResId);
+            ListAsp = asps;
+            Planets = planets;
+            ListVisible = listVisible;
+            Id = planets == null ? type : type + sp + string.Join(dash, planets.OrderBy(p => p));
+            ListRowAspInfo = asps == null ? new List<RowAspectInfo>() : asps.Select(a => a.GetVisualisation(null)).ToList();
+            PlanetsInfo = new List<string>();
+            if (planets != null)
+            {
+                foreach (Planet p in planets)
+                {
+                    SkyInstance inst = SkyInstance.DictInst[p];
+                    InfoResult ir = StaticAstroData.ToDegreeMinuteZod(inst.Value);
+                    PlanetsInfo.Add(inst.SkyInstanceName + sp + ir.Value + sp + ir.Zod.NameShow);
+                }
+            }
+            var interp = StaticAstroData.InterpDc.GetInterpretations(new IdTitle(type, Name));
+            InterpText = interp != null && interp.Any() ? interp[0].Description : string.Empty;
+        }
+
         public List<Planet> Planets { get; private set; }
         public List<string> PlanetsInfo { get; private set; }
         public List<AspectInfoPlanetNatal> ListAsp { get; private set; }

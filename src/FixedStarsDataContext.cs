@@ -16,7 +16,7 @@ namespace AstrologicalChartsFree
 
         private FixedStars fs1;
         private FixedStars fs2;
-        private string dbPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        private string dbPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
         public FixedStarsDataContext()
         {

@@ -111,7 +111,7 @@ namespace AstrologicalChartsFree
                 string stro = GetString(Resource.String.txtInHouse0) + " {0} " + GetString(Resource.String.txt_NomerHouseIn);
                 // In the Russian locale an "a" is appended to the phrase used for the house
                 // number.
-                if (AstroGr.NamedInstance.IsRus)
+                if (NamedInstance.IsRus)
                     stro += "a";
                 for (int i = 1; i <= 12; i++)
                     listInst.Add(new IdTitleInst(i.ToString(), string.Format(stro, i), false));

@@ -100,7 +100,7 @@ namespace AstrologicalChartsFree
 
                     List<AspectingParts> listAps = Aspect.GetAspectWork(iNV.Value, jNV.Value,
                         iNV.ValueStart, jNV.ValueStart, iNV.ValueEnd, jNV.ValueEnd,
-                        iNV.Instance.PlanetEnum, jNV.Instance.PlanetEnum);
+                        iNV.Instance.PlanetEnum, jNV.Instance.PlanetEnum).ToList();
                     foreach (AspectingParts asp in listAps)
                     {
                         if (asp.IsAspecting)

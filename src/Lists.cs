@@ -8,7 +8,6 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using FortuneTelling;
 using Java.Lang;
 using SQLite;
 using System;

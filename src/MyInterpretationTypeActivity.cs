@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AstrologicalChartsFree;
-using AstroGr;
 using static Android.Views.ViewGroup;
 using View = Android.Views.View;
 

@@ -17,7 +17,6 @@ using Java.IO;
 using Object = Java.Lang.Object;
 using Path = System.IO.Path;
 using Math = System.Math;
-using AstrologicalChartsFree.Droid;
 using Toolbar = Android.Widget.Toolbar;
 using Java.Util;
 

@@ -69,7 +69,7 @@ namespace AstrologicalChartsFree {
 
             // Starts the table at the last sunrise not later than the chart time, so the current
             // hour falls in the listed range.
-            DayNight rise = dayNight.LastOrDefault(t => t.State == DayState.SunRise && t.TimeValue <= dtNow);
+            DayNight rise = dayNight.LastOrDefault(t => t.State == DayState.SunRice && t.TimeValue <= dtNow);
             if (rise != null) {
                 // Day number counted from the first solar day, split into 30-day periods; e.g. 65
                 // days gives period 3, day 6.
@@ -100,7 +100,7 @@ namespace AstrologicalChartsFree {
                         p = NextPlanet(p);
                         lines.Add(new PlanetClockLine(j + 1, date1.AddMinutes(j * date_diff), p));
                     }
-                    DayNight rise2 = dayNight.FirstOrDefault(t => t.State == DayState.SunRise && t.TimeValue > sett.TimeValue);
+                    DayNight rise2 = dayNight.FirstOrDefault(t => t.State == DayState.SunRice && t.TimeValue > sett.TimeValue);
                     if (rise2 != null)
                     {
                         DateTime dt1 = rise2.TimeValue;
@@ -151,7 +151,7 @@ namespace AstrologicalChartsFree {
                                 p = NextPlanet(p);
                                 lines.Add(new PlanetClockLine(j + 1, dt1.AddMinutes(j * dif), p));
                             }
-                            DayNight rise3 = dayNight.FirstOrDefault(t => t.State == DayState.SunRise && t.TimeValue > sett2.TimeValue);
+                            DayNight rise3 = dayNight.FirstOrDefault(t => t.State == DayState.SunRice && t.TimeValue > sett2.TimeValue);
                             if (rise3 != null)
                             {
                                 DateTime dt3 = rise3.TimeValue;

@@ -225,7 +225,7 @@ namespace AstrologicalChartsFree
             IsCountable = aspPart.AspTime != AspectTime.Unknown && inst1.IsSecond && StaticAstroData.ChartTypes == 1;
             HouseSecond = houseSecond;
             // This reads aspectPart, which the chained constructor has already set from aspPart.
-            AllowInterp = houseSecond && (aspPart.AspectWork.Type == AspectType.Conjunction || (aspectPart.AspectWork.Type != AspectType.Asp180 && string.IsNullOrEmpty(aspectPart.AspectWork.Symvol) && inst2.Home < HomeType.Asc)) && StaticAstroData.ChartTypes > 2 && StaticAstroData.ChartTypes < 9;
+            AllowInterp = houseSecond && (aspPart.AspectWork.Type == AspectType.Asp0 || (aspectPart.AspectWork.Type != AspectType.Asp180 && string.IsNullOrEmpty(aspectPart.AspectWork.Symvol) && inst2.Home < House.Asc)) && StaticAstroData.ChartTypes > 2 && StaticAstroData.ChartTypes < 9;
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace AstrologicalChartsFree
         /// </summary>
         public VertexSetting()
         {
-            usingType0 = usingType1 = UsingType.NotUse;
+            usingType0 = usingType1 = UsingType.NoUse;
             noUse1 = noUse0 = true;
             SkyInstanceNameEnum = "Vertex";
             SkyInstanceName = Android.App.Application.Context.GetString(2131362346);
@@ -96,7 +96,7 @@ namespace AstrologicalChartsFree
         /// </summary>
         public static IEnumerable<SkyInstanceNameValue> ListInstanceFullUse { get { return ListInstance.Where((s) => { return s.Instance.IsFullUse0; }); } }
 
-        public static IEnumerable<SkyInstanceNameValue> ListInstanceUse { get { return ListInstance.Where((s) => { return s.Instance.SettingValue0 != (int)UsingType.NotUse; }); } }
+        public static IEnumerable<SkyInstanceNameValue> ListInstanceUse { get { return ListInstance.Where((s) => { return s.Instance.SettingValue0 != (int)UsingType.NoUse; }); } }
 
         public SkyInstanceNameValue(SkyInstance inst)
         {
@@ -260,7 +260,7 @@ namespace AstrologicalChartsFree
         }
         public static IEnumerable<SkyInstanceNameValue2> ListInstanceFullUse2 { get { return ListInstance2.Where((s) => { return s.Instance.IsFullUse1; }); } }
 
-        public static IEnumerable<SkyInstanceNameValue2> ListInstanceUse2 { get { return ListInstance2.Where((s) => { return s.Instance.SettingValue1 != (int)UsingType.NotUse; }); } }
+        public static IEnumerable<SkyInstanceNameValue2> ListInstanceUse2 { get { return ListInstance2.Where((s) => { return s.Instance.SettingValue1 != (int)UsingType.NoUse; }); } }
 
         public SkyInstanceNameValue2(SkyInstance inst) : base(inst) { }
 

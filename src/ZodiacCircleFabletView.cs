@@ -305,7 +305,7 @@ namespace AstrologicalChartsFree
             foreach (SkyInstance info in SkyInstance.ListSkyInst)
             {
                 // Hidden planets never reach points, so they push nothing aside.
-                if (info.SettingValue0 == PlanetSettingType.None || !StaticAstroData.IsUsePlanet(info))
+                if (info.SettingValue0 == UsingType.NoUse || !StaticAstroData.IsUsePlanet(info))
                 {
                     continue;
                 }
@@ -377,7 +377,7 @@ namespace AstrologicalChartsFree
             points.Clear();
             foreach (SkyInstance info in SkyInstance.ListSkyInst)
             {
-                if (info.SettingValue1 == PlanetSettingType.None || !StaticAstroData.IsUsePlanet(info))
+                if (info.SettingValue1 == UsingType.NoUse || !StaticAstroData.IsUsePlanet(info))
                 {
                     continue;
                 }

@@ -294,7 +294,7 @@ namespace AstrologicalChartsFree
             {
                 // Hidden planets are skipped before they are added to points, so they take no room
                 // on the orbit.
-                if (info.SettingValue0 == PlanetSettingType.None || !StaticAstroData.IsUsePlanet(info))
+                if (info.SettingValue0 == UsingType.NoUse || !StaticAstroData.IsUsePlanet(info))
                 {
                     continue;
                 }
@@ -366,7 +366,7 @@ namespace AstrologicalChartsFree
             points.Clear();
             foreach (SkyInstance info in SkyInstance.ListSkyInst)
             {
-                if (info.SettingValue1 == PlanetSettingType.None || !StaticAstroData.IsUsePlanet(info))
+                if (info.SettingValue1 == UsingType.NoUse || !StaticAstroData.IsUsePlanet(info))
                 {
                     continue;
                 }
