@@ -1,4 +1,5 @@
 using System.Linq;
+using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
