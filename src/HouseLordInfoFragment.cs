@@ -22,6 +22,7 @@ namespace AstrologicalChartsFree
             if (view == null)
             {
                 var lv = new ListView(Activity);
+                lv.Id = Resource.Id.listView1;
                 lv.Adapter = HouseAdapter;
                 lv.ItemClick += (sender, e) => HouseAdapter.SelectAndInterpretate(e.Position);
                 view = lv;

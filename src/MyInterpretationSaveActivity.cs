@@ -26,6 +26,7 @@ namespace AstrologicalChartsFree
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            ActionBar.Title = GetText(Resource.String.txtMyInterp);
             SetContentView(Resource.Layout.my_interpretation_save);
             rowText = TextDescription;
             TextDescription = null;
