@@ -42,6 +42,9 @@ namespace AstrologicalChartsFree
         {
             base.OnCreate(savedInstanceState);
             isDarkMode = StaticAstroData.IsDarkMode;
+            // The wheel's direction is the stored "ByClock" choice; the settings screen sets it
+            // again when it changes.
+            ZodiacCircleView.zm = SettingsDataContext.Sdc["ByClock"].ObjToBool() ? 1 : -1;
 
             SetContentView(Resource.Layout.AstroChart);
 

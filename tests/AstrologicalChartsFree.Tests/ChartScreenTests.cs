@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace AstrologicalChartsFree.Tests
+{
+    /// <summary>
+    /// The main chart screen on the device: the app starts from its launcher into it, draws the
+    /// wheel, steps the moment and comes back from the screens of its menu.
+    /// </summary>
+    public class ChartScreenTests
+    {
+        [Fact]
+        public void WheelOfAPersonPickedByNameDrawsTheEphemerisPositions()
+        {
+            using (var device = new DeviceSession())
+            {
+                var screens = device.Run(true, "menu item_search_natal", "item lvNatalSearchDialog 0");
+
+                Assert.StartsWith("== AstroChartActivity", screens[0]);
+                Assert.Contains("0: Arnold Schwarzenegger", screens[1]);
+                // Born 1947-07-30 04:10 at GMT+2, i.e. 02:10 UT; positions within the sign by
+                // python3-ephem for that moment: Sun 6°05' Leo, Moon 3°31' Capricorn, Mars 20°06'
+                // Gemini, Jupiter 17°59' Scorpio.
+                string wheel = Block(screens[2], "ZodiacCircleTabletView");
+                foreach (string position in new[] { "6°05'", "3°31'", "20°06'", "17°59'" })
+                    Assert.Contains("\"" + position + "\"", wheel);
+            }
+        }
+
+        [Fact]
+        public void StepButtonsMoveTheMomentByTheirIntervalsAndRedrawTheChart()
+        {
+            using (var device = new DeviceSession())
+            {
+                // The first button steps by a day, the second by an hour.
+                var screens = device.Run("click btnForward1", "click btnBack2");
+
+                Assert.Equal("Day", Text(screens[0], "btnIntrv1"));
+                Assert.Equal("Hour", Text(screens[0], "btnIntrv2"));
+                DateTime start = Date(screens[0]);
+                Assert.Equal(start.AddDays(1), Date(screens[1]));
+                Assert.Equal(start.AddDays(1).AddHours(-1), Date(screens[2]));
+                // The Moon (row 1) moves about 13° a day.
+                Assert.NotEqual(Row(screens[0], 1), Row(screens[1], 1));
+            }
+        }
+
+        [Fact]
+        public void ChartTypeChosenFromTheMenuIsDrawnOnComingBack()
+        {
+            using (var device = new DeviceSession())
+            {
+                var screens = device.Run("menu item_search_natal", "item lvNatalSearchDialog 0",
+                    "menu item_chart_type", "item listView1 1", "menu home");
+
+                string sunNow = Row(screens[0], 0).Split(" | ")[0];
+                Assert.StartsWith("== ChartSelectorActivityLight", screens[3].Split('\n')[1]);
+                Assert.StartsWith("== AstroChartActivity", screens[5].Split('\n')[1]);
+                // Transits: the natal Sun, then the Sun of the current moment beside it.
+                string[] sun = Row(screens[5], 0).Split(" | ");
+                Assert.Equal("6°05'", sun[0]);
+                Assert.Equal(sunNow, sun[2]);
+            }
+        }
+
+        /// <summary>The lines below a view's own line, up to the next view with an id.</summary>
+        static string Block(string screen, string view)
+        {
+            var lines = screen.Split('\n').SkipWhile(l => l != view).Skip(1).TakeWhile(l => !l.StartsWith("#"));
+            return string.Join("\n", lines);
+        }
+
+        static string Text(string screen, string id)
+        {
+            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
+        }
+
+        /// <summary>Row n of the objects list under the wheel.</summary>
+        static string Row(string screen, int n)
+        {
+            return Regex.Match(Block(screen, "#lvChartObjects ListView"), "  " + n + ": (.*)").Groups[1].Value;
+        }
+
+        /// <summary>The device runs in this process's culture, so its date text parses here.</summary>
+        static DateTime Date(string screen)
+        {
+            return DateTime.Parse(Text(screen, "tvChartDate"), CultureInfo.CurrentCulture);
+        }
+    }
+}

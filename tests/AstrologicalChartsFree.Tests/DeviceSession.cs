@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace AstrologicalChartsFree.Tests
+{
+    /// <summary>
+    /// Runs the phone stand-in (stubs/Device) in its own process over a personal folder of this
+    /// session, with the commands a user would type. Run hands back the screens it printed: [0] is
+    /// the screen at start, [n] the one after the n-th command (with the "> command" line first).
+    /// The folder lives until Dispose, so a second Run starts the app again on the same data.
+    /// </summary>
+    public sealed class DeviceSession : IDisposable
+    {
+        public string Home { get; }
+
+        /// <summary>Everything the last run printed.</summary>
+        public string Output { get; private set; }
+
+        public DeviceSession()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "astrocharts-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+        }
+
+        public List<string> Run(params string[] commands)
+        {
+            return Run(false, commands);
+        }
+
+        public List<string> Run(bool tablet, params string[] commands)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "astrocharts-commands-" + Guid.NewGuid().ToString("N"));
+            File.WriteAllLines(file, commands);
+            try
+            {
+                var psi = new ProcessStartInfo("dotnet")
+                {
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false
+                };
+                psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Device.dll"));
+                psi.ArgumentList.Add("--home");
+                psi.ArgumentList.Add(Home);
+                if (tablet)
+                    psi.ArgumentList.Add("--tablet");
+                psi.ArgumentList.Add(file);
+
+                using (var process = Process.Start(psi))
+                {
+                    var errors = process.StandardError.ReadToEndAsync();
+                    string output = process.StandardOutput.ReadToEnd();
+                    if (!process.WaitForExit(120000))
+                    {
+                        process.Kill(true);
+                        throw new TimeoutException("the device did not end: " + output);
+                    }
+                    Output = output + errors.Result;
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            var screens = new List<string>();
+            var screen = new StringBuilder();
+            foreach (string line in Output.Split('\n'))
+            {
+                if (line.StartsWith("> "))
+                {
+                    screens.Add(screen.ToString());
+                    screen.Clear();
+                }
+                screen.Append(line).Append('\n');
+            }
+            screens.Add(screen.ToString());
+            return screens;
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Home))
+                Directory.Delete(Home, true);
+        }
+    }
+}
