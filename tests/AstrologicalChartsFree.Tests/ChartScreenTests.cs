@@ -67,6 +67,20 @@ namespace AstrologicalChartsFree.Tests
             }
         }
 
+        [Fact]
+        public void ObjectRowOpensItsAspectsAndTheirInterpretations()
+        {
+            using (var device = new DeviceSession())
+            {
+                var screens = device.Run("item lvChartObjects 0", "dialog positive");
+
+                Assert.Contains("-- AlertDialog \"Sun\"", screens[1]);
+                Assert.Matches("     0: .*°.* \\| ", screens[1]);
+                Assert.StartsWith("== InterpretationsActivity", screens[2].Split('\n')[1]);
+                Assert.Contains("Sun in ", screens[2]);
+            }
+        }
+
         /// <summary>The lines below a view's own line, up to the next view with an id.</summary>
         static string Block(string screen, string view)
         {
