@@ -724,7 +724,7 @@ namespace AstrologicalChartsFree
                     inst.SetRadix2Settings(n);
             }
 
-            foreach (SkyInstance inst in SkyInstance.ListAllInst)
+            foreach (SkyInstance inst in SkyInstance.ListSkyInst)
             {
                 SetValues(inst, eph, false);
                 if (isDualChart)
