@@ -1,7 +1,7 @@
 // Stand-in for the phone: starts the app's launcher activity, then reads one command a line
 // from FILE or standard input and prints the screen after each.
 // Usage: Device [--home DIR] [--tablet] [FILE]      (DIR: the app's personal folder)
-// Commands (ID is a resource id name, N counts from 0; lines starting with # are skipped):
+// Commands (ID is a resource id name, or the type of a view made without one; N counts from 0; lines starting with # are skipped):
 //   show | click ID [ROW] | longclick ID [ROW] | item ID N | text ID VALUE... | menu ID | menu home
 //   tab N | dialog positive|negative|neutral | dialog item N | date Y M D (M from 1) | time H M
 //   back | result PATH | alarms | fire | quit
