@@ -27,8 +27,9 @@ namespace Android.App
 
         /// <summary>The activity on screen.</summary>
         public Activity Top => stack.LastOrDefault(a => !a.IsFinishing);
-        /// <summary>The dialog on top of the screen.</summary>
-        public Dialog TopDialog => Dialogs.LastOrDefault();
+        /// <summary>The dialog on top of the screen: a dialog lives in the window of the activity that
+        /// showed it, so it is hidden while another activity is on top of that one.</summary>
+        public Dialog TopDialog => Dialogs.LastOrDefault(d => !(d.Context is Activity owner) || owner == Top);
         /// <summary>The outside picker (document or image) the app waits on, or null.</summary>
         public Intent Picker => picker.Intent;
         private (Activity Caller, int Request, Intent Intent) picker;
