@@ -1,4 +1,5 @@
-// Stand-in for Android.Content's receiver, clipboard and dialog types (Mono.Android).
+// Stand-in for Android.Content's receiver, clipboard and dialog types (Mono.Android). A new clip
+// is reported to the device, as the phone shows what was copied.
 using System;
 
 namespace Android.Content
@@ -23,7 +24,14 @@ namespace Android.Content
     public class ClipboardManager : Java.Lang.Object
     {
         internal static readonly ClipboardManager Instance = new ClipboardManager();
-        public ClipData PrimaryClip { get; set; }
+        private ClipData clip;
+
+        /// <summary>Setting it is reported, as the phone confirms a copy on screen.</summary>
+        public ClipData PrimaryClip
+        {
+            get { return clip; }
+            set { clip = value; Android.App.ActivityThread.Current.Report("clipboard: " + value?.Text); }
+        }
     }
 
     public interface IDialogInterface
