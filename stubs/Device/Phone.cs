@@ -88,13 +88,13 @@ namespace Device
                 case "back": return thread.Back;
                 case "click":
                     {
-                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1);
+                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1, w.Length > 3 ? w[3] : null);
                         if (!view.Enabled) throw new CommandException(w[1] + " is disabled");
                         return () => view.PerformClick();
                     }
                 case "longclick":
                     {
-                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1);
+                        var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1, w.Length > 3 ? w[3] : null);
                         return () => view.PerformLongClick();
                     }
                 case "text":
@@ -205,8 +205,8 @@ namespace Device
         }
 
         /// <summary>The view with that id name (or, without an id, of that type) on the top dialog, or else on the top activity's screen;
-        /// with a row number, the view in that row of a list on the screen.</summary>
-        private T Find<T>(string name, int row = -1) where T : View
+        /// with a row number, the view in that row of a list on the screen (of the list with id name list, if given).</summary>
+        private T Find<T>(string name, int row = -1, string list = null) where T : View
         {
             int id = Res.GetIdentifier(name, "id", null);
             if (id == 0 && name.StartsWith("android:")) id = name == "android:text1" ? Android.Resource.Id.Text1 : 0;
@@ -216,7 +216,7 @@ namespace Device
                 : new[] { thread.Top?.DecorView };
             var views = roots.Where(r => r != null).SelectMany(Screen.Tree);
             if (row >= 0)
-                views = views.OfType<AdapterView>().ToList().Where(l => row < (l.Items?.Count ?? 0))
+                views = views.OfType<AdapterView>().ToList().Where(l => row < (l.Items?.Count ?? 0) && (list == null || Screen.Name(l.Id) == list))
                     .SelectMany(l => Screen.Tree(l.Items.GetView(row, null, l)));
             // A view the app made without an id is named by its type: the first such view.
             var view = views.FirstOrDefault(v => id != 0 ? v.Id == id : v.Id <= 0 && v.GetType().Name == name)
