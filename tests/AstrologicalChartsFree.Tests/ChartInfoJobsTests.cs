@@ -35,9 +35,14 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("Moon in detriment | ", screens[4]);
                 Assert.Contains("Mercury in Cancer | ", screens[5]);
 
-                // The tablet's objects tab holds the planets beside the houses.
-                screens = device.Run(true, Chart("menu item_info", "item t0ListViewObjInfo 1"));
+                // The tablet's objects tab holds the planets beside the houses; in a synastry
+                // (chart type 2, the second sample person) both people's planets side by side.
+                screens = device.Run(true, Chart("menu item_info", "item t0ListViewObjInfo 1", "back", "back",
+                    "menu item_chart_type", "item listView1 2", "menu home", "menu item_info", "item listViewObjInfoDir 0"));
                 Assert.Contains("Moon in Capricorn | Feelings are kept under control", screens[4]);
+                Assert.Contains("#listViewObjInfoPl ListView\n  0: 6°05' | ", screens[10]);
+                Assert.Contains("Synastry: Sun in 3 house partner | ", screens[11]);
+                Assert.Contains("Sun in Virgo | ", screens[11]);
             }
         }
 
@@ -124,8 +129,12 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("Vertex in Sagittarius | Fateful meetings come through travel", screens[9]);
                 Assert.Contains("Vertex in 5 house | Fated encounters come through love affairs", screens[9]);
 
-                screens = device.Run(true, Chart("menu item_info", "item t0LvHouse 1"));
-                Assert.Contains("1 house in Cancer | The self is shaped by home and family", screens[4]);
+                // The tablet shows a synastry's two house lists side by side.
+                screens = device.Run(true, Chart("menu item_chart_type", "item listView1 2", "menu home",
+                    "menu item_info", "tab 4", "item listView2 1", "back", "click textAscMc 0 listView2"));
+                Assert.Contains("1 house in Virgo | ", screens[8]);
+                Assert.Contains("Asc in Virgo | ", screens[10]);
+                Assert.Contains("Synastry: Asc in 3 house partner | ", screens[10]);
             }
         }
 
