@@ -801,11 +801,13 @@ namespace AstrologicalChartsFree
                 Dictionary<HouseSetting, double> houses2 = hb2.GetHouseNameAngle;
                 foreach (SkyInstanceNameValue b in SkyInstanceNameValue2.ListInstanceFullUse2)
                 {
+                    // Chart 1 stands still against chart 2: only chart 2's motion tells a coming
+                    // aspect from a past one.
                     foreach (SkyInstanceNameValue a in list1)
                     {
-                        foreach (AspectingParts asp in Aspect.GetAspectWork2(a.Value, b.Value, a.ValueStart, b.ValueStart,
-                            a.ValueEnd, b.ValueEnd, a.Instance.PlanetEnum, b.Instance.PlanetEnum))
-                            AddAspect(listAspectInfo2, new AspectInfoPlanetNatal(asp, b, a), b);
+                        foreach (AspectingParts asp in Aspect.GetAspectWork2(a.Value, b.Value, a.Value, b.ValueStart,
+                            a.Value, b.ValueEnd, a.Instance.PlanetEnum, b.Instance.PlanetEnum))
+                            AddAspect(listAspectInfo2, new AspectInfoPlanetNatal(asp, a, b), b);
                     }
                     SetHouseAspects(listAspectInfo2, b, houses1, hb, false);
                 }
