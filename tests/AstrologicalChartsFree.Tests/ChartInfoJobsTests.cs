@@ -94,6 +94,41 @@ namespace AstrologicalChartsFree.Tests
         }
 
         [Fact]
+        public void TransitAspectDatesLieWhereTheirMarkSaysAndFollowTheTransitingBody()
+        {
+            using (var device = new DeviceSession())
+            {
+                DateTime before = DateTime.Now;
+                var screens = device.Run(Chart(new[] { "menu item_chart_type", "item listView1 1", "menu home",
+                    "menu item_info", "tab 3", "click btnCalcAsp", "item listAspectInfo 0" }
+                    .Concat(Enumerable.Repeat("menu menu_interpNext", 30)).ToArray()));
+                DateTime after = DateTime.Now;
+
+                var marks = Rows(screens[7], "listAspectInfo");
+                var dates = Rows(screens[8], "listAspectInfo");
+                Assert.NotEmpty(marks);
+                for (int i = 0; i < marks.Count; i++)
+                {
+                    string mark = marks[i].Split(" | ")[1];
+                    double orb = Angle(mark);
+                    DateTime exact = DateTime.Parse(dates[i].Split(" | ")[1], CultureInfo.CurrentCulture);
+                    // "<" a past aspect, ">" a coming one.
+                    if (mark.StartsWith("<"))
+                        Assert.True(exact <= after, marks[i] + " dated " + dates[i]);
+                    else
+                        Assert.True(exact >= before.AddMinutes(-1), marks[i] + " dated " + dates[i]);
+                    // The transiting Sun moves about 1° a day, the Moon at least 11°.
+                    string title = Regex.Match(screens[9 + i], "\n  1: ([^|]*) \\| ").Groups[1].Value;
+                    double days = Math.Abs((exact - before).TotalDays);
+                    if (title.Contains("Transit Sun -"))
+                        Assert.True(days <= orb / 0.9 + 0.1, title + " dated " + dates[i]);
+                    if (title.Contains("Transit Moon -"))
+                        Assert.True(days <= orb / 11 + 0.1, title + " dated " + dates[i]);
+                }
+            }
+        }
+
+        [Fact]
         public void AspectTableDrawsDistancesAndOrbs()
         {
             using (var device = new DeviceSession())
