@@ -60,7 +60,8 @@ namespace AstrologicalChartsFree.Tests
                     "menu home", "menu home", "menu home", "item ListView 4", "item ListView 0", "item ListView 1",
                     "text etMyInterpText Sudden fame", "click buttonSave", "item ListView 1",
                     "menu home", "menu home", "menu home", "menu home",
-                    "menu item_search_natal", "item lvNatalSearchDialog 0", "menu item_info", "item listInfoObject 0");
+                    "menu item_search_natal", "item lvNatalSearchDialog 0", "menu item_info", "item listInfoObject 0",
+                    "back", "back", "menu item_my_interp", "item ListView 0", "item ListView 2", "item ListView 1", "item ListView 4");
 
                 Assert.Contains("#tvMyInterpTitle TextView \"Sun in Leo\"", screens[5]);
                 Assert.StartsWith("== ZodiacForObjectActivity", screens[7].Split('\n')[1]);
@@ -68,6 +69,9 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("#etMyInterpText EditText \"Sudden fame\"", screens[16]);
                 // The natal note of the Sun in Leo shows first among the chart's Sun in Leo texts.
                 Assert.Equal(new[] { "Proud", "Warm," }, Texts(screens[24], "Sun in Leo"));
+                // Each kind of chart in the list names the notes it writes.
+                Assert.Contains("  2: Returns\n", screens[28]);
+                Assert.Contains("#tvMyInterpTitle TextView \"Returns: Sun in Leo\"", screens[31]);
             }
         }
 
