@@ -24,7 +24,7 @@ namespace Android.Widget
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-        internal void SetAdapter(IAdapter adapter)
+        internal virtual void SetAdapter(IAdapter adapter)
         {
             RawAdapter = adapter;
             selected = this is AbsSpinner && adapter != null && adapter.Count > 0 ? 0 : -1;
@@ -86,6 +86,13 @@ namespace Android.Widget
         }
 
         public void SmoothScrollToPosition(int position) { }
+
+        /// <summary>A new adapter clears the checked row, as Android's setAdapter does.</summary>
+        internal override void SetAdapter(IAdapter adapter)
+        {
+            base.SetAdapter(adapter);
+            CheckedItemPosition = -1;
+        }
 
         public override void PerformItemClick(int position)
         {
