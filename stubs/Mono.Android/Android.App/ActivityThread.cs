@@ -4,9 +4,12 @@
 // notifications, intents for other apps). The device drives it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Android.Content;
+using Android.Content.Res;
 using Uri = Android.Net.Uri;
 
 namespace Android.App
@@ -37,6 +40,19 @@ namespace Android.App
         public static Type FindLauncher(Assembly app)
         {
             return app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+        }
+
+        /// <summary>The title an activity starts with, as on Android: its label in the manifest (copied
+        /// to the output), else the application's label.</summary>
+        private static string Label(Type activity)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+            if (!File.Exists(file)) return null;
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            var app = XDocument.Load(file).Root.Element("application");
+            var entry = app?.Elements("activity").FirstOrDefault(a =>
+                string.Equals((string)a.Attribute(android + "name"), activity.FullName, StringComparison.OrdinalIgnoreCase));
+            return Resources.Instance.Text((string)entry?.Attribute(android + "label") ?? (string)app?.Attribute(android + "label"));
         }
 
         public void Start(Type activity) { StartActivity(Application.Context, new Intent(Application.Context, activity), -1); }
@@ -120,6 +136,7 @@ namespace Android.App
                     stack.FirstOrDefault(a => a.State == ActivityState.Resumed)?.Pause();
                     var activity = (Activity)Activator.CreateInstance(intent.Component);
                     activity.Intent = intent;
+                    activity.ActionBar.Title = Label(intent.Component);
                     if (request >= 0 && from is Activity caller) activity.ResultTo = (caller, request);
                     stack.Add(activity);
                     activity.Create();
