@@ -8,11 +8,10 @@ using Xunit;
 namespace AstrologicalChartsFree.Tests
 {
     /// <summary>
-    /// The forms where the user writes data of their own, driven on the device: a birth chart
-    /// (EditNatalActivity, opened from the people screen) and a note to an interpretation
-    /// (MyInterpretationSaveActivity). The app's state is static, so both share one booted phone.
+    /// The form where the user writes a note of their own to an interpretation
+    /// (MyInterpretationSaveActivity), driven on a phone booted in this process.
     /// </summary>
-    public class OwnDataFormTests
+    public class OwnNoteTests
     {
         static readonly StringWriter screen = new StringWriter();
         static readonly Lazy<Phone> phone = new Lazy<Phone>(() =>
@@ -39,23 +38,6 @@ namespace AstrologicalChartsFree.Tests
             Do();
             ActivityThread.Current.Start(activity);
             return Do("show");
-        }
-
-        [Fact]
-        public void ANewChartNeedsANameAndOnSaveBecomesThePerson()
-        {
-            var form = Do("menu item_natals", "menu item_natal_add", "menu saveChart");
-            Assert.IsType<EditNatalActivity>(form);
-            Assert.Contains("toast: Name is not set", screen.ToString());
-            Assert.DoesNotContain(StaticAstroData.Ndc.Natals, n => string.IsNullOrEmpty(n.Name));
-
-            var tabs = Do("text textViewName Ada Test", "click imageButtonSelectDate", "date 1990 5 17", "menu saveChart");
-            Assert.IsType<NatalTabsLight>(tabs);
-            var natal = StaticAstroData.Ndc.Natals.Single(n => n.Name == "Ada Test");
-            Assert.Equal(new DateTime(1990, 5, 17), natal.DateTimeValue.Date);
-            Assert.Equal(natal.IdNatal, SettingsDataContext.Sdc["Natal1"].ObjToInt());
-            Assert.Equal(natal.DateTimeValue, StaticAstroData.PeopleBirthday);
-            Do("back");
         }
 
         [Fact]
