@@ -17,17 +17,20 @@ namespace AstrologicalChartsFree.Tests
         {
             using (var device = new DeviceSession())
             {
-                // Person 2: George Clooney (row 2); person 1: Bruce Willis, found by name.
+                // Person 2: George Clooney (row 2); person 1: Bruce Willis, found by the start of a
+                // word of the name (a match inside a word finds nothing, and the list stays whole).
                 var screens = device.Run("menu item_natals", "tab 1", "item listGetChart 2", "tab 0",
-                    "menu item_natal_search", "text textView5 Bru", "item listGetChart 0", "menu item_natals_swap");
+                    "menu item_natal_search", "text textView5 ill", "text textView5 wil", "item listGetChart 0",
+                    "menu item_natals_swap");
 
                 Assert.StartsWith("== NatalTabsLight \"Choose people\"", screens[1].Split('\n')[1]);
                 Assert.DoesNotContain("#textView5", screens[1]);
-                Assert.Matches("#listGetChart ListView\n  0: .* \\| Bruce Willis\n", screens[6]);
-                Assert.DoesNotContain("\n  1: ", screens[6]);
-                Assert.Contains("#btnCatalog", screens[7]);
+                Assert.Contains("\n  3: ", screens[6]);
+                Assert.Matches("#listGetChart ListView\n  0: .* \\| Bruce Willis\n", screens[7]);
+                Assert.DoesNotContain("\n  1: ", screens[7]);
+                Assert.Contains("#btnCatalog", screens[8]);
                 // George Clooney's Sun (1961-05-06 02:58 at GMT-5) is at 15°32' Taurus.
-                Assert.Equal("15°32'", Sun(screens[8]));
+                Assert.Equal("15°32'", Sun(screens[9]));
 
                 Assert.Equal("15°32'", Sun(device.Run("menu item_natals", "menu home")[2]));
             }
