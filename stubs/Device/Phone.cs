@@ -106,11 +106,21 @@ namespace Device
                     }
                 case "item":
                     {
-                        var view = Find<View>(Arg(1));
+                        int row = w.Length > 3 ? Int(3) : -1;
+                        var view = Find<View>(Arg(1), row);
                         int n = Int(2);
                         if (view is AdapterView rows && (n < 0 || n >= (rows.Items?.Count ?? 0))) throw new CommandException(w[1] + " has no row " + n);
                         switch (view)
                         {
+                            // A spinner in a list row is not on the screen's tree, so its layout
+                            // passes (the selection it was shown with, then the user's) run here.
+                            case AbsSpinner spinner when row >= 0:
+                                return () =>
+                                {
+                                    for (int pass = 0; pass < 100 && spinner.Layout(); pass++) { }
+                                    spinner.SetSelection(n);
+                                    for (int pass = 0; pass < 100 && spinner.Layout(); pass++) { }
+                                };
                             case AbsSpinner spinner: return () => spinner.SetSelection(n);
                             case AdapterView list: return () => list.PerformItemClick(n);
                             case NumberPicker picker: return () => picker.Turn(n);

@@ -2,7 +2,7 @@
 // from FILE or standard input and prints the screen after each.
 // Usage: Device [--home DIR] [--tablet] [FILE]      (DIR: the app's personal folder)
 // Commands (ID is a resource id name, or the type of a view made without one; N counts from 0; lines starting with # are skipped):
-//   show | click ID [ROW] | longclick ID [ROW] | item ID N | text ID VALUE... | menu ID | menu home
+//   show | click ID [ROW] | longclick ID [ROW] | item ID N [ROW] | text ID VALUE... | menu ID | menu home
 //   tab N | dialog positive|negative|neutral | dialog item N | date Y M D (M from 1) | time H M
 //   back | result PATH | alarms | fire | quit
 // An unknown id or command prints one error line; an exception of the app prints one error line

@@ -154,6 +154,7 @@ namespace Device
                     var view = adapter.GetView(i, null, list);
                     row = string.Join(" | ", Tree(view).SelectMany(v =>
                         v is CompoundButton b ? new[] { b.Text + (b.Checked ? " [x]" : " [ ]") }
+                        : v is AbsSpinner s ? new[] { "[" + s.SelectedItemPosition + "]" }
                         : v is TextView t ? (t.Text.Length > 0 ? new[] { t.Text.Replace("\n", "\\n") } : new string[0])
                         : Drawn(v)));
                 }
