@@ -717,12 +717,11 @@ namespace AstrologicalChartsFree
             }
             isDualChart = eph2 != null;
 
-            if (isDualChart)
-            {
-                int n = chartTypes == 1 ? 3 : chartTypes == 2 ? 2 : chartTypes == 9 ? 4 : 1;
-                foreach (SkyInstance inst in n == 2 ? SkyInstance.ListSkyInst : SkyInstance.Planets11)
-                    inst.SetRadix2Settings(n);
-            }
+            // A single chart's second side follows the first (2), as the objects start out, so
+            // an object turned off on the settings screen leaves the objects list at once.
+            int n = !isDualChart || chartTypes == 2 ? 2 : chartTypes == 1 ? 3 : chartTypes == 9 ? 4 : 1;
+            foreach (SkyInstance inst in n == 2 ? SkyInstance.ListSkyInst : SkyInstance.Planets11)
+                inst.SetRadix2Settings(n);
 
             foreach (SkyInstance inst in SkyInstance.ListSkyInst)
             {
