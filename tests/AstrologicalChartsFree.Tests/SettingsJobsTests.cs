@@ -17,14 +17,16 @@ namespace AstrologicalChartsFree.Tests
         {
             using (var device = new DeviceSession())
             {
-                var first = device.Run("menu item_settings", "click rbHelio", "item spZod 1", "item spLangs 2", "back");
+                var first = device.Run("menu item_settings", "click rbHelio", "item spZod 1", "item spLangs 1", "back");
                 Assert.Contains("the app ended its process", first[5]);
                 Assert.Contains("== (no activity)", first[5]);
 
-                var second = device.Run("menu item_settings");
+                var second = device.Run("menu item_settings", "back", "item lvChartObjects 1", "dialog positive");
                 Assert.Contains("#spZod Spinner [1]", second[1]);
                 Assert.Contains("#rbHelio RadioButton \"Heliocentric\" [x]", second[1]);
-                Assert.Contains("#spLangs Spinner [2]", second[1]);
+                Assert.Contains("#spLangs Spinner [1]", second[1]);
+                // In Russian the interpretations of Mercury (row 1 heliocentric) are the Russian texts.
+                Assert.Contains("0: Меркурий: ", second[4]);
                 // Row 0 was the geocentric tropical Sun; heliocentric it is the Earth, 180° away,
                 // and sidereal (Lahiri) it stands about 24°14' earlier: the same in-sign degree
                 // less the ayanamsa.
