@@ -205,9 +205,13 @@ namespace Device
         }
 
         /// <summary>The view with that id name (or, without an id, of that type) on the top dialog, or else on the top activity's screen;
-        /// with a row number, the view in that row of a list on the screen.</summary>
+        /// NAME:N is the N-th (from 0) such view; with a row number, the view in that row of a list on the screen.</summary>
         private T Find<T>(string name, int row = -1) where T : View
         {
+            int nth = 0, colon = name.LastIndexOf(':');
+            if (colon > 0 && int.TryParse(name.Substring(colon + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth))
+                name = name.Substring(0, colon);
+            else nth = 0;
             int id = Res.GetIdentifier(name, "id", null);
             if (id == 0 && name.StartsWith("android:")) id = name == "android:text1" ? Android.Resource.Id.Text1 : 0;
             var dialog = thread.TopDialog;
@@ -218,9 +222,9 @@ namespace Device
             if (row >= 0)
                 views = views.OfType<AdapterView>().ToList().Where(l => row < (l.Items?.Count ?? 0))
                     .SelectMany(l => Screen.Tree(l.Items.GetView(row, null, l)));
-            // A view the app made without an id is named by its type: the first such view.
-            var view = views.FirstOrDefault(v => id != 0 ? v.Id == id : v.Id <= 0 && v.GetType().Name == name)
-                ?? throw new CommandException((id == 0 ? "no view with id or type " : "no view ") + name + (row >= 0 ? " in row " + row : "") + " on the screen");
+            // A view the app made without an id is named by its type.
+            var view = views.Where(v => id != 0 ? v.Id == id : v.Id <= 0 && v.GetType().Name == name).Skip(nth).FirstOrDefault()
+                ?? throw new CommandException((id == 0 ? "no view with id or type " : "no view ") + name + (nth > 0 ? " number " + nth : "") + (row >= 0 ? " in row " + row : "") + " on the screen");
             return view as T ?? throw new CommandException(name + " is a " + view.GetType().Name);
         }
 
