@@ -90,7 +90,11 @@ namespace Device
                     {
                         var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1);
                         if (!view.Enabled) throw new CommandException(w[1] + " is disabled");
-                        return () => view.PerformClick();
+                        // As on the phone, a tap on a view that takes none goes to the nearest enclosing view that does.
+                        var target = view;
+                        while (!target.Clickable && target.Parent != null) target = target.Parent;
+                        if (!target.Clickable) target = view;
+                        return () => target.PerformClick();
                     }
                 case "longclick":
                     {

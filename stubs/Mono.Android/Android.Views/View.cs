@@ -47,6 +47,9 @@ namespace Android.Views
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
 
+        /// <summary>The view takes taps: it has a click or touch handler (buttons and fields take them anyway).</summary>
+        public virtual bool Clickable => Click != null || Touch != null;
+
         public T FindViewById<T>(int id) where T : View { return (T)Find(id); }
 
         internal virtual View Find(int id) { return Id == id && id != 0 ? this : null; }

@@ -53,5 +53,7 @@ namespace Android.Widget
     public class ImageButton : ImageView
     {
         public ImageButton(Context context) : base(context) { }
+
+        public override bool Clickable => true;
     }
 }

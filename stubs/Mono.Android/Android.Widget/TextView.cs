@@ -55,11 +55,15 @@ namespace Android.Widget
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
+
+        public override bool Clickable => true;
     }
 
     public class Button : TextView
     {
         public Button(Context context) : base(context) { }
+
+        public override bool Clickable => true;
     }
 
     public class CompoundButton : Button
