@@ -126,6 +126,7 @@ namespace Device
                     {
                         if (thread.TopDialog != null) throw new CommandException("a dialog is open");
                         var top = thread.Top ?? throw new CommandException("no activity");
+                        if (!top.ActionBar.IsShowing) throw new CommandException("the action bar is hidden");
                         IMenuItem item;
                         if (Arg(1) == "home")
                         {
@@ -143,6 +144,7 @@ namespace Device
                         var bar = thread.Top?.ActionBar;
                         int n = Int(1);
                         if (bar == null || n < 0 || n >= bar.Tabs.Count) throw new CommandException("no tab " + n);
+                        if (!bar.IsShowing) throw new CommandException("the action bar is hidden");
                         return () => bar.SelectTab(bar.Tabs[n]);
                     }
                 case "dialog":

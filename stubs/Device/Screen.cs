@@ -67,11 +67,12 @@ namespace Device
                 string title = top.ActionBar.Title ?? top.GetType().GetCustomAttribute<ActivityAttribute>()?.Label ?? "";
                 output.WriteLine("== " + top.GetType().Name + " " + Quote(title));
                 var bar = top.ActionBar;
-                if (bar.Tabs.Count > 0)
+                if (!bar.IsShowing) output.WriteLine("(action bar hidden)");
+                else if (bar.Tabs.Count > 0)
                     output.WriteLine("tabs: " + string.Join(" | ", bar.Tabs.Select(t => (t == bar.SelectedTab ? "*" : "") + t.Position + " " + Quote(t.Text))));
                 var items = (top.OptionsMenu as Menu)?.Items.Select(i => Name(i.ItemId) + " " + Quote(i.Title)).ToList() ?? new List<string>();
                 if (bar.HomeEnabled) items.Add("home");
-                if (items.Count > 0) output.WriteLine("menu: " + string.Join(" | ", items));
+                if (items.Count > 0 && bar.IsShowing) output.WriteLine("menu: " + string.Join(" | ", items));
                 Views(top.DecorView, "");
             }
             if (thread.Picker != null) output.WriteLine("-- picker: " + thread.Picker + " (answer with: result PATH)");
