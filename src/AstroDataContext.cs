@@ -2027,7 +2027,7 @@ namespace AstrologicalChartsFree
                             }
                         }
 
-                        foreach (KeyValuePair<HouseSetting, double> natalHome in homes0)
+                        foreach (KeyValuePair<HouseSetting, double> natalHome in homesNatal)
                         {
                             AspectDelta aspDelt = aspM0.IsAspectingExactly(natalHome.Value, angle0, angle);
                             if (aspDelt.IsMidle)
@@ -2040,7 +2040,7 @@ namespace AstrologicalChartsFree
                             // дополнительные аспекты на куспиды
                             if (HouseSetting.ListHouseSettings[0].IsAspectUse)
                             {
-                                KeyValuePair<HouseSetting, double> natalHome1 = homes0.ElementAt(0);
+                                KeyValuePair<HouseSetting, double> natalHome1 = homesNatal.ElementAt(0);
                                 foreach (Aspect asp in asps)
                                 {
                                     aspDelt = asp.IsAspectingExactly(natalHome1.Value, angle0, angle);
@@ -2057,7 +2057,7 @@ namespace AstrologicalChartsFree
                         // extra my calc or house system
                         if (!StaticAstroData.Hb.IsAscIsOne)
                         {
-                            AspectDelta aspDeltAsc = aspM0.IsAspectingExactly(houses0.Asc, angle0, angle);
+                            AspectDelta aspDeltAsc = aspM0.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Asc, angle0, angle);
                             if (aspDeltAsc.IsMidle)
                             {
                                 DateTime dtOrb = GetAspectDirectionDate(aspDeltAsc, pos0, dt0);
@@ -2065,7 +2065,7 @@ namespace AstrologicalChartsFree
                                     yield return new AspectDual(House.Asc, planetSetting, aspM0, dtOrb);
                             }
 
-                            AspectDelta aspDeltDsc = aspM180.IsAspectingExactly(houses0.Asc, angle0, angle);
+                            AspectDelta aspDeltDsc = aspM180.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Asc, angle0, angle);
                             if (aspDeltDsc.IsMidle)
                             {
                                 DateTime dtOrb = GetAspectDirectionDate(aspDeltDsc, pos0, dt0);
@@ -2078,7 +2078,7 @@ namespace AstrologicalChartsFree
                             {
                                 foreach (Aspect asp in asps)
                                 {
-                                    aspDeltAsc = asp.IsAspectingExactly(houses0.Asc, angle0, angle);
+                                    aspDeltAsc = asp.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Asc, angle0, angle);
                                     if (aspDeltAsc.IsMidle)
                                     {
                                         DateTime dtOrb = GetAspectDirectionDate(aspDeltAsc, pos0, dt0);
@@ -2090,7 +2090,7 @@ namespace AstrologicalChartsFree
                         }
                         if (!StaticAstroData.Hb.IsMcIsTen)
                         {
-                            AspectDelta aspDeltMc = aspM0.IsAspectingExactly(houses0.Mc, angle0, angle);
+                            AspectDelta aspDeltMc = aspM0.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Mc, angle0, angle);
                             if (aspDeltMc.IsMidle)
                             {
                                 DateTime dtOrb = GetAspectDirectionDate(aspDeltMc, pos0, dt0);
@@ -2098,7 +2098,7 @@ namespace AstrologicalChartsFree
                                     yield return new AspectDual(House.Mc, planetSetting, aspM0, dtOrb);
                             }
 
-                            AspectDelta aspDeltIc = aspM180.IsAspectingExactly(houses0.Mc, angle0, angle);
+                            AspectDelta aspDeltIc = aspM180.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Mc, angle0, angle);
                             if (aspDeltIc.IsMidle)
                             {
                                 DateTime dtOrb = GetAspectDirectionDate(aspDeltIc, pos0, dt0);
