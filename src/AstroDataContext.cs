@@ -2107,6 +2107,59 @@ namespace AstrologicalChartsFree
                             }
                         }
                     }
+
+                    // The directed cusps and angles reaching the natal planets: rows with no moving
+                    // body, whose house the transit filter lists.
+                    foreach (SkyInstanceNameValue natalPlanet in natalInfo)
+                    {
+                        foreach (KeyValuePair<HouseSetting, double> home in homes0)
+                        {
+                            AspectDelta aspDelt = aspM0.IsAspectingExactly(natalPlanet.Value, home.Value, homesNext[home.Key]);
+                            if (aspDelt.IsMidle)
+                            {
+                                DateTime dtOrb = GetAspectDirectionDate(aspDelt, pos0, dt0);
+                                if (dtOrb > dtStart)
+                                    yield return new AspectDual(natalPlanet, home.Key, aspM0, dtOrb);
+                            }
+                        }
+
+                        if (!StaticAstroData.Hb.IsAscIsOne)
+                        {
+                            AspectDelta aspDeltAsc = aspM0.IsAspectingExactly(natalPlanet.Value, houses0.Asc, housesNext.Asc);
+                            if (aspDeltAsc.IsMidle)
+                            {
+                                DateTime dtOrb = GetAspectDirectionDate(aspDeltAsc, pos0, dt0);
+                                if (dtOrb > dtStart)
+                                    yield return new AspectDual(natalPlanet, House.Asc, aspM0, dtOrb);
+                            }
+
+                            AspectDelta aspDeltDsc = aspM180.IsAspectingExactly(natalPlanet.Value, houses0.Asc, housesNext.Asc);
+                            if (aspDeltDsc.IsMidle)
+                            {
+                                DateTime dtOrb = GetAspectDirectionDate(aspDeltDsc, pos0, dt0);
+                                if (dtOrb > dtStart)
+                                    yield return new AspectDual(natalPlanet, House.Dsc, aspM0, dtOrb);
+                            }
+                        }
+                        if (!StaticAstroData.Hb.IsMcIsTen)
+                        {
+                            AspectDelta aspDeltMc = aspM0.IsAspectingExactly(natalPlanet.Value, houses0.Mc, housesNext.Mc);
+                            if (aspDeltMc.IsMidle)
+                            {
+                                DateTime dtOrb = GetAspectDirectionDate(aspDeltMc, pos0, dt0);
+                                if (dtOrb > dtStart)
+                                    yield return new AspectDual(natalPlanet, House.Mc, aspM0, dtOrb);
+                            }
+
+                            AspectDelta aspDeltIc = aspM180.IsAspectingExactly(natalPlanet.Value, houses0.Mc, housesNext.Mc);
+                            if (aspDeltIc.IsMidle)
+                            {
+                                DateTime dtOrb = GetAspectDirectionDate(aspDeltIc, pos0, dt0);
+                                if (dtOrb > dtStart)
+                                    yield return new AspectDual(natalPlanet, House.Ic, aspM0, dtOrb);
+                            }
+                        }
+                    }
                 }
 
                 pos0 = pos;

@@ -54,6 +54,31 @@ namespace AstrologicalChartsFree.Tests
         }
 
         [Fact]
+        public void DirectionsTimeDirectedPlanetsOnNatalCuspsAndDirectedCuspsOnNatalPlanets()
+        {
+            using (var device = new DeviceSession())
+            {
+                // Directions move everything a degree a year; the chart is stepped back to 2025.
+                var commands = new[] { "menu item_search_natal", "item lvNatalSearchDialog 0", "menu item_chart_type",
+                    "item listView1 6", "menu home", "click btnIntrv1", "item ListView 5" }
+                    .Concat(Enumerable.Repeat("click btnBack1", DateTime.Now.Year - 2025))
+                    .Concat(new[] { "menu item_predictions", "item spTransit 11", "item listView1 0", "menu 1" }).ToArray();
+                var screens = device.Run(commands);
+
+                int n = commands.Length;
+                // A yearly step brings no date back a year later at the same day and minute.
+                string[] rows = Rows(screens[n - 3], "listView1");
+                var days = rows.Select(r => Date(r).ToString("MM-dd HH:mm", CultureInfo.InvariantCulture)).ToList();
+                Assert.Equal(days.Count, days.Distinct().Count());
+                // Saturn (11°34' Leo) reaches the natal 5th cusp (1°14' Scorpio) at 79.7 years.
+                Assert.Contains(rows, r => r.StartsWith("V | ") && Date(r).Date == new DateTime(2027, 3, 27));
+                // The directed Ascendant (19°02' Cancer) reaches natal Neptune (8°27' Libra) at 79.4 years.
+                Assert.Equal(new DateTime(2026, 12, 24), Date(Rows(screens[n - 2], "listView1")[0]).Date);
+                Assert.Contains("Conjunction 1 house (directions) - Natal Neptune", screens[n]);
+            }
+        }
+
+        [Fact]
         public void MovingNeedsARowAndBackWithOneAsksBeforeMovingTheChart()
         {
             using (var device = new DeviceSession())
