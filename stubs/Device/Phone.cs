@@ -90,7 +90,11 @@ namespace Device
                     {
                         var view = Find<View>(Arg(1), w.Length > 2 ? Int(2) : -1, w.Length > 3 ? w[3] : null);
                         if (!view.Enabled) throw new CommandException(w[1] + " is disabled");
-                        return () => view.PerformClick();
+                        // As on the phone, a tap on a view that takes none goes to the nearest enclosing view that does.
+                        var target = view;
+                        while (!target.Clickable && target.Parent != null) target = target.Parent;
+                        if (!target.Clickable) target = view;
+                        return () => target.PerformClick();
                     }
                 case "longclick":
                     {
@@ -132,6 +136,7 @@ namespace Device
                     {
                         if (thread.TopDialog != null) throw new CommandException("a dialog is open");
                         var top = thread.Top ?? throw new CommandException("no activity");
+                        if (!top.ActionBar.IsShowing) throw new CommandException("the action bar is hidden");
                         IMenuItem item;
                         if (Arg(1) == "home")
                         {
@@ -149,6 +154,7 @@ namespace Device
                         var bar = thread.Top?.ActionBar;
                         int n = Int(1);
                         if (bar == null || n < 0 || n >= bar.Tabs.Count) throw new CommandException("no tab " + n);
+                        if (!bar.IsShowing) throw new CommandException("the action bar is hidden");
                         return () => bar.SelectTab(bar.Tabs[n]);
                     }
                 case "dialog":
@@ -215,9 +221,13 @@ namespace Device
         }
 
         /// <summary>The view with that id name (or, without an id, of that type) on the top dialog, or else on the top activity's screen;
-        /// with a row number, the view in that row of a list on the screen (of the list with id name list, if given).</summary>
+        /// NAME:N is the N-th (from 0) such view; with a row number, the view in that row of a list on the screen (of the list with id name list, if given).</summary>
         private T Find<T>(string name, int row = -1, string list = null) where T : View
         {
+            int nth = 0, colon = name.LastIndexOf(':');
+            if (colon > 0 && int.TryParse(name.Substring(colon + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth))
+                name = name.Substring(0, colon);
+            else nth = 0;
             int id = Res.GetIdentifier(name, "id", null);
             if (id == 0 && name.StartsWith("android:")) id = name == "android:text1" ? Android.Resource.Id.Text1 : 0;
             var dialog = thread.TopDialog;
@@ -228,9 +238,9 @@ namespace Device
             if (row >= 0)
                 views = views.OfType<AdapterView>().ToList().Where(l => row < (l.Items?.Count ?? 0) && (list == null || Screen.Name(l.Id) == list))
                     .SelectMany(l => Screen.Tree(l.Items.GetView(row, null, l)));
-            // A view the app made without an id is named by its type: the first such view.
-            var view = views.FirstOrDefault(v => id != 0 ? v.Id == id : v.Id <= 0 && v.GetType().Name == name)
-                ?? throw new CommandException((id == 0 ? "no view with id or type " : "no view ") + name + (row >= 0 ? " in row " + row : "") + " on the screen");
+            // A view the app made without an id is named by its type.
+            var view = views.Where(v => id != 0 ? v.Id == id : v.Id <= 0 && v.GetType().Name == name).Skip(nth).FirstOrDefault()
+                ?? throw new CommandException((id == 0 ? "no view with id or type " : "no view ") + name + (nth > 0 ? " number " + nth : "") + (row >= 0 ? " in row " + row : "") + " on the screen");
             return view as T ?? throw new CommandException(name + " is a " + view.GetType().Name);
         }
 
