@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static AstrologicalChartsFree.Tests.ScreenText;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -107,7 +108,7 @@ namespace AstrologicalChartsFree.Tests
                 var marks = Rows(screens[7], "listAspectInfo");
                 var dates = Rows(screens[8], "listAspectInfo");
                 Assert.NotEmpty(marks);
-                for (int i = 0; i < marks.Count; i++)
+                for (int i = 0; i < marks.Length; i++)
                 {
                     string mark = marks[i].Split(" | ")[1];
                     double orb = Angle(mark);
@@ -238,18 +239,6 @@ namespace AstrologicalChartsFree.Tests
         static string Title(string screen)
         {
             return screen.Split('\n').First(l => l.StartsWith("== "));
-        }
-
-        static string Text(string screen, string id)
-        {
-            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
-        }
-
-        /// <summary>The rows of the list with that id, as the device prints them.</summary>
-        static List<string> Rows(string screen, string id)
-        {
-            return screen.Split('\n').SkipWhile(l => !l.StartsWith("#" + id + " ")).Skip(1)
-                .TakeWhile(l => Regex.IsMatch(l, "^  \\d+: ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToList();
         }
 
         /// <summary>The texts a drawing view of the app drew, in order.</summary>

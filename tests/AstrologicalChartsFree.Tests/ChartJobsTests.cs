@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static AstrologicalChartsFree.Tests.ScreenText;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -44,10 +45,10 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Equal("Minute✕5", Text(screens[3], "btnIntrv1"));
                 Assert.Equal("Hour✕4", Text(screens[7], "btnIntrv2"));
                 Assert.Equal("Week", Text(screens[10], "btnIntrv1"));
-                DateTime start = Date(screens[0]);
-                Assert.Equal(start.AddMinutes(5), Date(screens[4]));
-                Assert.Equal(start.AddMinutes(5).AddHours(-4), Date(screens[8]));
-                Assert.Equal(start.AddMinutes(5).AddHours(-4).AddDays(7), Date(screens[11]));
+                DateTime start = ChartDate(screens[0]);
+                Assert.Equal(start.AddMinutes(5), ChartDate(screens[4]));
+                Assert.Equal(start.AddMinutes(5).AddHours(-4), ChartDate(screens[8]));
+                Assert.Equal(start.AddMinutes(5).AddHours(-4).AddDays(7), ChartDate(screens[11]));
             }
         }
 
@@ -63,7 +64,7 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("*9: Returns", screens[4]);
                 Assert.StartsWith("== AstroChartActivity", screens[5].Split('\n')[1]);
                 // Natal Sun 6°05' Leo; in the solar return the Sun is at the same degree.
-                string[] sun = Row(screens[5], 0).Split(" | ");
+                string[] sun = ChartRow(screens[5], 0).Split(" | ");
                 Assert.Equal("6°05'", sun[0]);
                 Assert.Equal("6°05'", sun[2]);
             }
@@ -79,30 +80,13 @@ namespace AstrologicalChartsFree.Tests
 
                 Assert.Contains("toast: Reverse direction (full version)", screens[5]);
                 // Still the radix of the moment: one column of positions and houses.
-                Assert.Equal(2, Row(screens[6], 0).Split(" | ").Length);
+                Assert.Equal(2, ChartRow(screens[6], 0).Split(" | ").Length);
 
                 string selector = device.Run("menu item_chart_type")[1];
                 Assert.Contains("\n  *0: Natal chart", selector);
                 Assert.Contains("#spProgresHouses Spinner [1]", selector);
                 Assert.Contains("#spYearProgr Spinner [2]", selector);
             }
-        }
-
-        static string Text(string screen, string id)
-        {
-            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
-        }
-
-        static DateTime Date(string screen)
-        {
-            return DateTime.Parse(Text(screen, "tvChartDate"), CultureInfo.CurrentCulture);
-        }
-
-        /// <summary>Row n of the objects list under the wheel.</summary>
-        static string Row(string screen, int n)
-        {
-            string list = screen.Substring(screen.IndexOf("#lvChartObjects ListView", StringComparison.Ordinal));
-            return Regex.Match(list, "\n  " + n + ": (.*)").Groups[1].Value;
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static AstrologicalChartsFree.Tests.ScreenText;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -41,11 +42,11 @@ namespace AstrologicalChartsFree.Tests
 
                 Assert.Equal("Day", Text(screens[0], "btnIntrv1"));
                 Assert.Equal("Hour", Text(screens[0], "btnIntrv2"));
-                DateTime start = Date(screens[0]);
-                Assert.Equal(start.AddDays(1), Date(screens[1]));
-                Assert.Equal(start.AddDays(1).AddHours(-1), Date(screens[2]));
+                DateTime start = ChartDate(screens[0]);
+                Assert.Equal(start.AddDays(1), ChartDate(screens[1]));
+                Assert.Equal(start.AddDays(1).AddHours(-1), ChartDate(screens[2]));
                 // The Moon (row 1) moves about 13° a day.
-                Assert.NotEqual(Row(screens[0], 1), Row(screens[1], 1));
+                Assert.NotEqual(ChartRow(screens[0], 1), ChartRow(screens[1], 1));
             }
         }
 
@@ -57,11 +58,11 @@ namespace AstrologicalChartsFree.Tests
                 var screens = device.Run("menu item_search_natal", "item lvNatalSearchDialog 0",
                     "menu item_chart_type", "item listView1 1", "menu home");
 
-                string sunNow = Row(screens[0], 0).Split(" | ")[0];
+                string sunNow = ChartRow(screens[0], 0).Split(" | ")[0];
                 Assert.StartsWith("== ChartSelectorActivityLight", screens[3].Split('\n')[1]);
                 Assert.StartsWith("== AstroChartActivity", screens[5].Split('\n')[1]);
                 // Transits: the natal Sun, then the Sun of the current moment beside it.
-                string[] sun = Row(screens[5], 0).Split(" | ");
+                string[] sun = ChartRow(screens[5], 0).Split(" | ");
                 Assert.Equal("6°05'", sun[0]);
                 Assert.Equal(sunNow, sun[2]);
             }
@@ -72,23 +73,6 @@ namespace AstrologicalChartsFree.Tests
         {
             var lines = screen.Split('\n').SkipWhile(l => l != view).Skip(1).TakeWhile(l => !l.StartsWith("#"));
             return string.Join("\n", lines);
-        }
-
-        static string Text(string screen, string id)
-        {
-            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
-        }
-
-        /// <summary>Row n of the objects list under the wheel.</summary>
-        static string Row(string screen, int n)
-        {
-            return Regex.Match(Block(screen, "#lvChartObjects ListView"), "  " + n + ": (.*)").Groups[1].Value;
-        }
-
-        /// <summary>The device runs in this process's culture, so its date text parses here.</summary>
-        static DateTime Date(string screen)
-        {
-            return DateTime.Parse(Text(screen, "tvChartDate"), CultureInfo.CurrentCulture);
         }
     }
 }

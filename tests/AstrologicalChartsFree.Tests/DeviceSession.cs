@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -85,6 +88,40 @@ namespace AstrologicalChartsFree.Tests
         {
             if (Directory.Exists(Home))
                 Directory.Delete(Home, true);
+        }
+    }
+
+    /// <summary>
+    /// Reading the device's screen print: a view's text, a list's rows, the main screen's date and
+    /// object rows.
+    /// </summary>
+    public static class ScreenText
+    {
+        /// <summary>The text of the view with that id.</summary>
+        public static string Text(string screen, string id)
+        {
+            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
+        }
+
+        /// <summary>The rows of the list with that id (or of the first view of that type, e.g.
+        /// "ListView"), without their numbers and selection marks.</summary>
+        public static string[] Rows(string screen, string list)
+        {
+            string head = list.StartsWith("List") ? list : "#" + list + " ";
+            return screen.Split('\n').SkipWhile(l => !l.StartsWith(head)).Skip(1).TakeWhile(l => l.StartsWith("  "))
+                .Select(l => Regex.Replace(l, "^  \\*?\\d+: ", "")).ToArray();
+        }
+
+        /// <summary>The moment the main screen shows.</summary>
+        public static DateTime ChartDate(string screen)
+        {
+            return DateTime.Parse(Text(screen, "tvChartDate"), CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>Row n of the main screen's objects list.</summary>
+        public static string ChartRow(string screen, int n)
+        {
+            return Rows(screen, "lvChartObjects")[n];
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static AstrologicalChartsFree.Tests.ScreenText;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -186,19 +187,6 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Equal(50, rows.Length);
                 Assert.InRange(now, Date(rows[1].Split(" | ")[2]), Date(rows[26].Split(" | ")[2]));
             }
-        }
-
-        /// <summary>The rows of the list ID (or of type ID) on the screen.</summary>
-        static string[] Rows(string screen, string list)
-        {
-            string head = list.StartsWith("List") ? list : "#" + list + " ";
-            return screen.Split('\n').SkipWhile(l => !l.StartsWith(head)).Skip(1).TakeWhile(l => l.StartsWith("  "))
-                .Select(l => Regex.Replace(l, "^  \\*?\\d+: ", "")).ToArray();
-        }
-
-        static string Text(string screen, string id)
-        {
-            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
         }
 
         /// <summary>A date the app wrote, in this process's culture (the device's), with any text before it.</summary>

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static AstrologicalChartsFree.Tests.ScreenText;
 
 namespace AstrologicalChartsFree.Tests
 {
@@ -113,19 +114,6 @@ namespace AstrologicalChartsFree.Tests
                 int rows = (labels[1][2] - labels[0][2]) / cell - 1;
                 Assert.True(rows > 12, "sign rows: " + rows);
             }
-        }
-
-        /// <summary>The rows of the list ID (or of type ID) on the screen.</summary>
-        static string[] Rows(string screen, string list)
-        {
-            string head = list.StartsWith("List") ? list : "#" + list + " ";
-            return screen.Split('\n').SkipWhile(l => !l.StartsWith(head)).Skip(1).TakeWhile(l => l.StartsWith("  "))
-                .Select(l => Regex.Replace(l, "^  \\*?\\d+: ", "")).ToArray();
-        }
-
-        static string Text(string screen, string id)
-        {
-            return Regex.Match(screen, "#" + id + " [A-Za-z]+ \"([^\"]*)\"").Groups[1].Value;
         }
 
         /// <summary>The totals of the links grid, cell by cell.</summary>
