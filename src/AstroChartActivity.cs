@@ -116,7 +116,26 @@ namespace AstrologicalChartsFree
             objectsAdapter = new Object2InfoAdapter(this);
             lvObjects.Adapter = objectsAdapter;
 
-            tvChartDate.Text = StaticAstroData.ToStringOptimal(StaticAstroData.CurrentDateTime);
+            tvChartDate.Text = ChartTitle();
+        }
+
+        /// <summary>
+        /// Whose chart is shown: person 1, with the birth moment while chart 1 is the natal chart,
+        /// and person 2 with theirs in a synastry; then the moment the step buttons move, where
+        /// the chart follows it. A chart of the current moment shows that moment alone.
+        /// </summary>
+        static string ChartTitle()
+        {
+            string now = StaticAstroData.ToStringOptimal(StaticAstroData.CurrentDateTime);
+            if (!StaticAstroData.IsNatalCountable)
+                return now;
+            Natal n1 = StaticAstroData.Natal1, n2 = StaticAstroData.Natal2;
+            string text = n1 == null ? string.Empty : n1.Name;
+            if (StaticAstroData.IsDualChart0)
+                text += " " + StaticAstroData.ToStringOptimal(StaticAstroData.PeopleBirthday);
+            if (StaticAstroData.ChartTypes == 2)
+                return n2 == null ? text : text + " – " + n2.Name + " " + StaticAstroData.ToStringOptimal(n2.DateTimeValue);
+            return StaticAstroData.ChartTypes == 0 ? text : text + " – " + now;
         }
 
         void Step(Interval interval, int direction)
@@ -176,10 +195,13 @@ namespace AstrologicalChartsFree
                         StartThemed(typeof(NatalTabsLight), typeof(NatalTabsDark));
                     break;
                 case Resource.Id.item_search_natal:
-                    new SearchNatalDialog(natal =>
+                    new SearchNatalDialog(async natal =>
                     {
                         StaticAstroData.IsNatal = true;
                         StaticAstroData.SetNatal1(natal);
+                        // A return chart needs the new person's return dates, as the people screens find them.
+                        if (StaticAstroData.ChartTypes == 9)
+                            await System.Threading.Tasks.Task.Run(() => StaticAstroData.SetCicleDates(9));
                         ShowChart();
                     }).Show(FragmentManager, "dialog_fragment");
                     break;

@@ -257,7 +257,8 @@ namespace AstrologicalChartsFree
 
 		public void SetReselected()
 		{
-			if (NatalObject != null)
+			// A tab whose list was not built in this visit has nothing to select.
+			if (NatalObject != null && this.lv != null)
 				this.SetSelected(NatalObject.IdNatal);
 		}
 

@@ -21,8 +21,8 @@ namespace AstrologicalChartsFree
 
             cities = list;
 
-            // With no selection the first city is chosen, so the list must not be empty.
-            SelectedCity = selected == null ? list[0] : selected; 
+            // With no selection the first city, if any, is chosen.
+            SelectedCity = selected == null ? list.FirstOrDefault() : selected; 
 
             cityAdaprer = filteredAdapter = new CityAdapter(act, cities, selected);
 

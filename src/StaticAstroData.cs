@@ -157,11 +157,12 @@ namespace AstrologicalChartsFree
         const string degree = "°", minute = "'", second = "\"";
 
         /// <summary>
-        /// Whole degrees and minutes, minutes cut (not rounded): 3.999 gives 3°59'.
+        /// Whole degrees and minutes, minutes cut (not rounded): 3.999 gives 3°59'. The allowance
+        /// keeps a whole minute stored as a float (44°47' is 44.78333282) on that minute.
         /// </summary>
         public static string ToDegreeMinute(double value)
         {
-            int m = (int)Math.Floor(Math.Abs(value) * 60 + 1e-7);
+            int m = (int)Math.Floor(Math.Abs(value) * 60 + 1e-3);
             return (value < 0 ? "-" : string.Empty) + (m / 60) + degree + (m % 60).ToString("00") + minute;
         }
 
@@ -197,7 +198,7 @@ namespace AstrologicalChartsFree
 
         static int MinutesInSign(double value)
         {
-            return (int)Math.Floor(ToAngle360(value) % 30 * 60 + 1e-7);
+            return (int)Math.Floor(ToAngle360(value) % 30 * 60 + 1e-3);
         }
 
         /// <summary>
@@ -372,7 +373,8 @@ namespace AstrologicalChartsFree
             currentLat = SettingsDataContext.Sdc["Lat"].ObjToFloat();
             currentLng = SettingsDataContext.Sdc["Lng"].ObjToFloat();
             int cityId = SettingsDataContext.Sdc["City"].ObjToInt();
-            currentCity = Gdc.ListCities.FirstOrDefault(c => c.IdCity == cityId);
+            // With no city set, the place is city 1, as a new birth chart without a city is saved.
+            currentCity = Gdc.ListCities.FirstOrDefault(c => c.IdCity == cityId) ?? Gdc.ListCities.FirstOrDefault(c => c.IdCity == 1);
             if (currentDateTime == DateTime.MinValue)
             {
                 DateTime utc = DateTime.UtcNow;
@@ -384,6 +386,11 @@ namespace AstrologicalChartsFree
 
             natal1 = Ndc.GetNatalById(SettingsDataContext.Sdc["Natal1"].ObjToInt()) ?? Ndc.Natals.FirstOrDefault();
             natal2 = Ndc.GetNatalById(SettingsDataContext.Sdc["Natal2"].ObjToInt()) ?? Ndc.Natals.LastOrDefault();
+            // The fallback choice is kept, so the people lists select the people the chart uses.
+            if (natal1 != null)
+                SettingsDataContext.SetInt("Natal1", natal1.IdNatal);
+            if (natal2 != null)
+                SettingsDataContext.SetInt("Natal2", natal2.IdNatal);
             SetPeopleCity();
             if (chartTypes == 9 && cicleDates == null)
                 cicleDates = Adc.GetCicles();
@@ -480,6 +487,8 @@ namespace AstrologicalChartsFree
         public static double CurrentLng { get { Ensure(); return currentLng; } }
         public static Cities CurrentCity { get { Ensure(); return currentCity; } }
 
+        public static Natal Natal1 { get { Ensure(); return natal1; } }
+        public static Natal Natal2 { get { Ensure(); return natal2; } }
         public static DateTime PeopleBirthday { get { Ensure(); return natal1 == null ? currentDateTime : natal1.DateTimeValue; } }
         public static double PeopleGmt { get { Ensure(); return natal1 == null ? currentGmt : natal1.GmtValue; } }
         public static Cities PeopleCity { get { Ensure(); return peopleCity; } }
@@ -543,13 +552,13 @@ namespace AstrologicalChartsFree
         }
 
         /// <summary>
-        /// Interpretation type of a chart side's own objects: 0 natal, or the code of chart 2
-        /// (1 transit, 2 synastry, 3 progressions, 4 directions, 90 returns); a progressed chart
-        /// or return shown alone keeps its code.
+        /// Interpretation type of a chart side's own objects: 0 natal (both people of a synastry),
+        /// or the code of chart 2 (1 transit, 3 progressions, 4 directions, 90 returns); a
+        /// progressed chart or return shown alone keeps its code.
         /// </summary>
         public static int GetInterpType(bool isSecond)
         {
-            if (isSecond || IsNatalHidden)
+            if ((isSecond && ChartTypes != 2) || IsNatalHidden)
                 return GetInterpType2();
             return 0;
         }

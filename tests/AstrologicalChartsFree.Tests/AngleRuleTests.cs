@@ -59,6 +59,8 @@ namespace AstrologicalChartsFree.Tests
         public void DegreeTextCutsRatherThanRoundsAndOffsetsKeepTheirSign()
         {
             Assert.Equal("3°59'", StaticAstroData.ToDegreeMinute(3.999));
+            // A whole minute kept as a float, as a city's coordinate (44°47' is 44.78333282).
+            Assert.Equal("44°47'E", StaticAstroData.ToLngString(44 + 47 / 60f));
             Assert.Equal("12°30'00\"", StaticAstroData.ToDegreeMinuteSecond(12.5));
             Assert.Equal("-0°59'08\"", StaticAstroData.ToPlusMinusDegreeMinuteSecond(-0.9856));
             Assert.Equal("5°30'", StaticAstroData.ToDegreeMinuteShort(245.5));

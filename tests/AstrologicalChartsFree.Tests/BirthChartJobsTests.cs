@@ -21,7 +21,7 @@ namespace AstrologicalChartsFree.Tests
                 // word of the name (a match inside a word finds nothing, and the list stays whole).
                 var screens = device.Run("menu item_natals", "tab 1", "item listGetChart 2", "tab 0",
                     "menu item_natal_search", "text textView5 ill", "text textView5 wil", "item listGetChart 0",
-                    "menu item_natals_swap");
+                    "menu item_natals_swap", "menu item_natals", "item listGetChart 2", "menu item_natal_edit", "menu saveChart");
 
                 Assert.StartsWith("== NatalTabsLight \"Choose people\"", screens[1].Split('\n')[1]);
                 Assert.DoesNotContain("#textView5", screens[1]);
@@ -31,8 +31,16 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("#btnCatalog", screens[8]);
                 // George Clooney's Sun (1961-05-06 02:58 at GMT-5) is at 15°32' Taurus.
                 Assert.Equal("15°32'", Sun(screens[9]));
+                // Editing after person 2's tab was seen in the earlier visit.
+                Assert.StartsWith("== NatalTabsLight", screens[13].Split('\n')[1]);
 
                 Assert.Equal("15°32'", Sun(device.Run("menu item_natals", "menu home")[2]));
+            }
+            using (var device = new DeviceSession())
+            {
+                // On a fresh install the lists select the people the chart is cast for, so a swap
+                // makes the last person person 1.
+                Assert.Contains("Keanu Reeves 09/02/1964", device.Run("menu item_natals", "menu item_natals_swap")[2]);
             }
         }
 
@@ -47,6 +55,7 @@ namespace AstrologicalChartsFree.Tests
                     "item lscity1 3", "menu saveChart", "menu item_natal_edit", "text textViewName Ada Lovelace",
                     "menu saveChart", "menu home");
 
+                Assert.Contains("rows: *Greenwich 51°28'N 0°00'E", screens[2]);
                 Assert.StartsWith("== EditNatalActivity", screens[3].Split('\n')[1]);
                 Assert.Contains("toast: Name is not set", screens[3]);
                 Assert.Contains("*Munich ", screens[11]);
@@ -71,17 +80,17 @@ namespace AstrologicalChartsFree.Tests
         {
             using (var device = new DeviceSession())
             {
-                var commands = new List<string> { "menu item_natals", "menu addChart" };
+                var commands = new List<string> { "menu item_natals", "text textViewName", "menu addChart" };
                 for (int i = 0; i < 3; i++)
                     commands.AddRange(new[] { "item natalsList 0", "menu deleteChart", "dialog positive" });
                 commands.Add("menu deleteChart");
                 var screens = device.Run(true, commands.ToArray());
 
-                Assert.Contains("toast: Name is not set", screens[2]);
-                Assert.Contains("\n  3: ", screens[2]);
-                Assert.Contains("toast: The last chart cannot be deleted", screens[12]);
-                Assert.DoesNotContain("-- AlertDialog", screens[12]);
-                Assert.Matches("#natalsList ListView\n  0: .* \\| Keanu Reeves\n#", screens[12]);
+                Assert.Contains("toast: Name is not set", screens[3]);
+                Assert.Contains("\n  3: ", screens[3]);
+                Assert.Contains("toast: The last chart cannot be deleted", screens[13]);
+                Assert.DoesNotContain("-- AlertDialog", screens[13]);
+                Assert.Matches("#natalsList ListView\n  0: .* \\| Keanu Reeves\n#", screens[13]);
             }
         }
 
@@ -133,11 +142,11 @@ namespace AstrologicalChartsFree.Tests
         {
             using (var device = new DeviceSession())
             {
-                var screens = device.Run("menu item_natals", "menu item_natal_add", "item spinnerCountry 5",
+                var screens = device.Run("menu item_natals", "menu item_natal_add", "item spinnerCountry 11",
                     "click spinnerCity", "dialog positive", "click buttonSave", "text tvName Atlantis",
                     "item spLatDeg 30", "item spLngDeg 20", "click rbWest", "click buttonSave", "click spinnerCity");
 
-                Assert.Contains("#lscity1 ListView\n     0: Berlin", screens[4]);
+                Assert.Contains("#lscity1 ListView\n   buttons: positive \"Add\"", screens[4]);
                 Assert.StartsWith("== EditCityActivity", screens[5].Split('\n')[1]);
                 Assert.Contains("toast: Enter a city name", screens[6]);
                 Assert.StartsWith("== EditNatalActivity", screens[11].Split('\n')[1]);

@@ -44,6 +44,11 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("#listViewObjInfoPl ListView\n  0: 6°05' | ", screens[10]);
                 Assert.Contains("Synastry: Sun in 3 house partner | ", screens[11]);
                 Assert.Contains("Sun in Virgo | ", screens[11]);
+
+                // The partner (person 2 after a swap) reads the natal texts of their own Sun.
+                screens = device.Run(Chart("menu item_chart_type", "item listView1 2", "menu home", "menu item_natals",
+                    "menu item_natals_swap", "menu item_info", "tab 1", "item listInfoObject 0"));
+                Assert.Contains("Sun in Leo | Warm, proud and generous.", screens[10]);
             }
         }
 
@@ -155,7 +160,7 @@ namespace AstrologicalChartsFree.Tests
                     "click textAscMc 0", "back", "click textVxAs 13"));
 
                 var rows = Rows(screens[4], "listView1");
-                Assert.EndsWith(" | Asc 19°02'♋ Mc 24°15'♓", rows[0]);
+                Assert.EndsWith(" | Asc 19°02'♋ Mc 24°16'♓", rows[0]);
                 Assert.StartsWith("I | 19°02' | ", rows[1]);
                 Assert.StartsWith("Vx 5°28'♐V", rows[13]);
                 Assert.Contains("1 house in Cancer | The self is shaped by home and family", screens[5]);

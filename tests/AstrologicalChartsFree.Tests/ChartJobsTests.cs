@@ -58,7 +58,7 @@ namespace AstrologicalChartsFree.Tests
             using (var device = new DeviceSession())
             {
                 var screens = device.Run(true, "menu item_search_natal", "item lvNatalSearchDialog 0",
-                    "menu item_chart_type", "item listView1 9", "menu home");
+                    "menu item_chart_type", "item listView1 9", "menu home", "menu item_search_natal", "item lvNatalSearchDialog 3");
 
                 Assert.StartsWith("== ChartSelectorTabletActivityLight", screens[3].Split('\n')[1]);
                 Assert.Contains("*9: Returns", screens[4]);
@@ -67,6 +67,10 @@ namespace AstrologicalChartsFree.Tests
                 string[] sun = ChartRow(screens[5], 0).Split(" | ");
                 Assert.Equal("6°05'", sun[0]);
                 Assert.Equal("6°05'", sun[2]);
+                // Another person found on the main screen gets their own return (Sun 9°41' Virgo).
+                sun = ChartRow(screens[7], 0).Split(" | ");
+                Assert.Equal("9°41'", sun[0]);
+                Assert.Equal("9°41'", sun[2]);
             }
         }
 

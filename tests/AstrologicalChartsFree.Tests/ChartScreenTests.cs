@@ -29,6 +29,7 @@ namespace AstrologicalChartsFree.Tests
                 string wheel = Block(screens[2], "ZodiacCircleTabletView");
                 foreach (string position in new[] { "6°05'", "3°31'", "20°06'", "17°59'" })
                     Assert.Contains("\"" + position + "\"", wheel);
+                Assert.Equal("Arnold Schwarzenegger 07/30/1947 04:10", Text(screens[2], "tvChartDate"));
             }
         }
 
@@ -65,6 +66,7 @@ namespace AstrologicalChartsFree.Tests
                 string[] sun = ChartRow(screens[5], 0).Split(" | ");
                 Assert.Equal("6°05'", sun[0]);
                 Assert.Equal(sunNow, sun[2]);
+                Assert.Equal("Arnold Schwarzenegger 07/30/1947 04:10 – " + Text(screens[0], "tvChartDate"), Text(screens[5], "tvChartDate"));
             }
         }
 

@@ -112,10 +112,11 @@ namespace AstrologicalChartsFree.Tests
                 .Select(l => Regex.Replace(l, "^  \\*?\\d+: ", "")).ToArray();
         }
 
-        /// <summary>The moment the main screen shows.</summary>
+        /// <summary>The moment the main screen's step buttons move (the last one of its date line).</summary>
         public static DateTime ChartDate(string screen)
         {
-            return DateTime.Parse(Text(screen, "tvChartDate"), CultureInfo.CurrentCulture);
+            string line = Text(screen, "tvChartDate");
+            return DateTime.Parse(line.Substring(line.LastIndexOf('–') + 1), CultureInfo.CurrentCulture);
         }
 
         /// <summary>Row n of the main screen's objects list.</summary>

@@ -32,7 +32,7 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("Conjunction Transit Sun - Natal Sun", screens[11]);
                 // On the main screen at that moment the transiting Sun stands on the natal Sun.
                 Assert.StartsWith("== AstroChartActivity", screens[13].Split('\n')[1]);
-                Assert.Equal(rows[0], Text(screens[13], "tvChartDate"));
+                Assert.EndsWith(" – " + rows[0], Text(screens[13], "tvChartDate"));
                 string[] sun = Rows(screens[13], "lvChartObjects")[0].Split(" | ");
                 Assert.Equal(sun[0], sun[2]);
             }
