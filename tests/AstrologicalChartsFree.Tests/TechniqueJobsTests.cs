@@ -50,6 +50,9 @@ namespace AstrologicalChartsFree.Tests
 
                 Assert.StartsWith("T-square | Moon 2°30' Aquarius | Neptune 27°37' Libra | Uranus 23°40' Cancer | ",
                     Rows(screens[3], "ListView")[0]);
+                // The figure's own text shows once, under the last figure of its type.
+                Assert.StartsWith("T-square | Two planets in opposition, both square a third planet. ",
+                    Rows(screens[3], "ListView")[2]);
                 Assert.StartsWith("== InterpretationsActivity", screens[4].Split('\n')[1]);
                 Assert.Contains("Opposition Moon - Uranus", screens[4]);
                 Assert.Contains("Square Moon - Neptune", screens[5]);
