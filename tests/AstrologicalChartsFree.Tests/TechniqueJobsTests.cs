@@ -30,7 +30,9 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Equal(10, antis.Length);
                 int sun = Minutes(Rows(screens[0], "lvChartObjects")[0].Split(" | ")[0]);
                 Assert.InRange(Minutes(antis[0].Split(" | ")[0]), 30 * 60 - sun - 1, 30 * 60 - sun);
-                Assert.Equal(antis[0].Split(" | ")[0], antis[0].Split(" | ")[1]);
+                // A house that the mirror point falls on stands after its degree.
+                string[] mirrors = antis[0].Split(" | ").Where(p => p.Contains('°')).ToArray();
+                Assert.Equal(mirrors[0], mirrors[1]);
                 Assert.Equal(12, Rows(screens[4], "lstValues").Length);
                 Assert.All(Rows(screens[5], "listView1"), r => Assert.Matches("^[+-]\\d+°\\d\\d'\\d\\d\" \\| \\+\\d+°\\d\\d'\\d\\d\" \\| -?\\d+\\.\\d\\d%$", r));
 
