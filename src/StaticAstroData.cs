@@ -384,12 +384,13 @@ namespace AstrologicalChartsFree
             else
                 SetCurrentGmt();
 
-            natal1 = Ndc.GetNatalById(SettingsDataContext.Sdc["Natal1"].ObjToInt()) ?? Ndc.Natals.FirstOrDefault();
-            natal2 = Ndc.GetNatalById(SettingsDataContext.Sdc["Natal2"].ObjToInt()) ?? Ndc.Natals.LastOrDefault();
-            // The fallback choice is kept, so the people lists select the people the chart uses.
-            if (natal1 != null)
+            int id1 = SettingsDataContext.Sdc["Natal1"].ObjToInt(), id2 = SettingsDataContext.Sdc["Natal2"].ObjToInt();
+            natal1 = Ndc.GetNatalById(id1) ?? Ndc.Natals.FirstOrDefault();
+            natal2 = Ndc.GetNatalById(id2) ?? Ndc.Natals.LastOrDefault();
+            // A fallback choice is kept, so the people lists select the people the chart uses.
+            if (natal1 != null && natal1.IdNatal != id1)
                 SettingsDataContext.SetInt("Natal1", natal1.IdNatal);
-            if (natal2 != null)
+            if (natal2 != null && natal2.IdNatal != id2)
                 SettingsDataContext.SetInt("Natal2", natal2.IdNatal);
             SetPeopleCity();
             if (chartTypes == 9 && cicleDates == null)
