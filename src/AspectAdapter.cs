@@ -101,10 +101,9 @@ namespace AstrologicalChartsFree
         }
 
         /// <summary>
-        /// The indexer uses the raw aspect index and does not skip the orb row that GetView puts at
-        /// position 0.
+        /// The indexer skips the orb row that GetView puts at position 0, so that row has no aspect.
         /// </summary>
-        public override Aspect this[int position] => aspects[position];
+        public override Aspect this[int position] => position > 0 ? aspects[position - 1] : null;
 
         /// <summary>
         /// One extra row for the orb option at position 0.
