@@ -254,9 +254,9 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 rb1.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
                         // The swatch keeps the current mode by re-adding 8 when dark is checked.
-                        // It does not update the idColor field, so the light and dark handlers
-                        // keep working from the value loaded when the view was built.
-                        int co = rbDark.Checked ? 8 : 0;
+                        // It also updates the idColor field, so the light and dark handlers
+                        // work from the swatch chosen last.
+                        int co = idColor = rbDark.Checked ? 8 : 0;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.White;
                     }
@@ -266,7 +266,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 1) rb2.Checked = true;
                 rb2.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 9 : 1;
+                        int co = idColor = rbDark.Checked ? 9 : 1;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.Beige;
                     }
@@ -276,7 +276,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 2) rb3.Checked = true;
                 rb3.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 10 : 2;
+                        int co = idColor = rbDark.Checked ? 10 : 2;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.LightYellow;
                     }
@@ -286,7 +286,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 3) rb4.Checked = true;
                 rb4.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 11 : 3;
+                        int co = idColor = rbDark.Checked ? 11 : 3;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.Bisque;
                     }
@@ -296,7 +296,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 4) rb5.Checked = true;
                 rb5.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 12 : 4;
+                        int co = idColor = rbDark.Checked ? 12 : 4;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.PaleGoldenrod;
                     }
@@ -306,7 +306,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 5) rb6.Checked = true;
                 rb6.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 13 : 5;
+                        int co = idColor = rbDark.Checked ? 13 : 5;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.Thistle;
                     }
@@ -316,7 +316,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 6) rb7.Checked = true;
                 rb7.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 14 : 6;
+                        int co = idColor = rbDark.Checked ? 14 : 6;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.LightCyan;
                     }
@@ -326,7 +326,7 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 7) rb8.Checked = true;
                 rb8.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = rbDark.Checked ? 15 : 7;
+                        int co = idColor = rbDark.Checked ? 15 : 7;
                         SettingsDataContext.SetInt("Background", co);
                         StaticAstroData.Background = Color.LightBlue;
                     }
