@@ -107,7 +107,7 @@ namespace AstrologicalChartsFree
             {
                 // Each body is checked against the draw flag of its own chart: flag 0 for the
                 // first chart, flag 1 for the second.
-                return instance1.Instance.IsFullUseDraw0 && (!instance2.IsSecond && instance2.Instance.IsFullUseDraw0 || instance2.IsSecond && instance2.Instance.IsFullUseDraw1);
+                return (!instance1.IsSecond && instance1.Instance.IsFullUseDraw0 || instance1.IsSecond && instance1.Instance.IsFullUseDraw1) && (!instance2.IsSecond && instance2.Instance.IsFullUseDraw0 || instance2.IsSecond && instance2.Instance.IsFullUseDraw1);
             }
         }
 
