@@ -101,12 +101,14 @@ namespace AstrologicalChartsFree
         }
 
         /// <summary>
-        /// Each row view is built once and cached in order of position. convertView is ignored, so
-        /// the first request for a position must follow the earlier ones.
+        /// Each row view is built once and cached by position. convertView is ignored, so
+        /// positions may be requested in any order.
         /// </summary>
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            if (position < views.Count)
+            while (views.Count <= position)
+                views.Add(null);
+            if (views[position] != null)
                 return views[position];
 
             TableValuesRow row = list[position];
@@ -181,7 +183,7 @@ namespace AstrologicalChartsFree
 			if (position < inFullPro.Count)
 				view.FindViewById<TextView>(Resource.Id.txtInFullPro).Text = inFullPro[position];
             
-			views.Add(view);
+			views[position] = view;
 			return view;
 		}
 
