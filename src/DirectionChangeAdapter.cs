@@ -53,7 +53,7 @@ namespace AstrologicalChartsFree
 		List<StateCicleDate> listItems;
 		Activity act;
 		/// <summary>
-		/// Inflated rows are appended in the order GetView creates them.
+		/// Inflated rows are kept at the index of the position they were built for.
 		/// </summary>
 		List<View> listViews = new List<View>();
 		public DirectionChangeAdapter (Activity context, List<StateCicleDate> items)
@@ -78,12 +78,11 @@ namespace AstrologicalChartsFree
 
 		public override AC.Views.View GetView (int position, AC.Views.View convertView, AC.Views.ViewGroup parent)
 		{
-			// Returns a cached row only when position is greater than the cache count; in every
-			// other case a new row is inflated and appended.
-			if (listViews.Count < position)
-				return listViews[position];
+			// Reuses and refills the row cached for this position; otherwise a new row is inflated.
+			View view = position < listViews.Count ? listViews[position] : null;
 			var item = listItems [position];
-			View view = act.LayoutInflater.Inflate (Resource.Layout.state_planet_item, null);
+			if (view == null)
+				view = act.LayoutInflater.Inflate (Resource.Layout.state_planet_item, null);
 			// The degree field shows DateShow and the date field shows GmtValueShow, mapped as the
 			// layout ids stand.
 			view.FindViewById<TextView> (Resource.Id.tvPlanetState).Text = item.State;
@@ -91,7 +90,8 @@ namespace AstrologicalChartsFree
 			view.FindViewById<TextView> (Resource.Id.tvDate).Text = item.GmtValueShow;
 			view.FindViewById<TextView> (Resource.Id.tvType).Text = item.Value;
 			view.FindViewById<ImageView> (Resource.Id.ivZod).SetImageResource (item.ZodResId);
-			listViews.Add (view);
+			if (position == listViews.Count)
+				listViews.Add (view);
 			return view;
 		}
 	}
