@@ -129,7 +129,7 @@ namespace AstrologicalChartsFree {
             int idtz = 0;
             // The selected position indexes the same list that backs the spinner adapter, so the
             // element matches what the user sees.
-            var tz = StaticAstroData.Gdc.ListTimeZones.ElementAt(ts);
+            var tz = StaticAstroData.Gdc.ListTimeZones.ElementAtOrDefault(ts);
             if (tz != null) {
                 idtz = tz.IdTimeZone;
             }
