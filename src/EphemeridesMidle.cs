@@ -102,8 +102,8 @@ namespace AstrologicalChartsFree
 
         public EphemeridesMidle(EphemeridesMidle ef, EphemeridesMidle ef2)
         {
-            // TimeSid is averaged without wrap handling. For example, 23 and 1 give 12.
-            TimeSid = (ef.TimeSid + ef2.TimeSid) / 2f;
+            // TimeSid is averaged the shorter way round the 24 hour circle. For example, 23 and 1 give 0.
+            TimeSid = GetTimeBetween(ef.TimeSid, ef2.TimeSid, 0.5f);
             DateId = StaticAstroData.MidleDate(ef.DateId, ef2.DateId);
             _Sun = StaticAstroData.GetMidpoint(ef.Sun, ef2.Sun);
             _Moon = StaticAstroData.GetMidpoint(ef.Moon, ef2.Moon);
