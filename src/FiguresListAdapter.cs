@@ -22,6 +22,7 @@ namespace AstrologicalChartsFree
         private Color backgroundColor;
         private Color selectColor;
         List<View> views = new List<View>();
+        List<AspectFigure> viewItems = new List<AspectFigure>();
 
         public FiguresListAdapter(Activity context, List<AspectFigure> items)
         {
@@ -56,14 +57,13 @@ namespace AstrologicalChartsFree
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            // Returns the cached view for any position already built. This assumes positions are
-            // requested in order 0, 1, 2…; a list that changes after views are built keeps showing
-            // the old rows.
-            if(views.Count > position)
-            {
-                return views[position];
-            }
+            // Returns the cached view for the figure at this position if it was already built.
             AspectFigure item = lines[position];
+            int cached = viewItems.IndexOf(item);
+            if(cached >= 0)
+            {
+                return views[cached];
+            }
 
             View view = act.LayoutInflater.Inflate(Resource.Layout.aspectFigureRow, null);
             view.SetBackgroundColor(backgroundColor);
@@ -154,8 +154,8 @@ namespace AstrologicalChartsFree
                     }
                 };
             }
-            // The new view is appended, so its index in the cache equals position only when
-            // positions arrive in order.
+            // The new view is appended together with its figure, so it is found by figure.
+            viewItems.Add(item);
             views.Add(view);
             return view;
         }
