@@ -28,7 +28,7 @@ namespace AstrologicalChartsFree
             double hSecond = (ramc + 120) * nepi;
             double hThird = (ramc + 150) * nepi;
 
-            // First is taken as the MC before the 180° turn below, so it is not shifted with mc.
+            // First is taken as the MC, so it is turned by 180° together with mc below.
             double first = mc, second = pi * Math.Atan(Math.Tan(hEleven) / cose), third = pi * Math.Atan(Math.Tan(hTwelv) / cose), 
                 eleven = pi * Math.Atan(Math.Tan(hSecond) / cose), twelvth = pi * Math.Atan(Math.Tan(hThird) / cose);
 
@@ -38,7 +38,7 @@ namespace AstrologicalChartsFree
 
             if (ramc > 90 && ramc <= 270)
                 {
-                asc += 180; mc += 180;
+                asc += 180; mc += 180; first += 180;
                 }
             if (StaticAstroData.IsLeftToLine(vx, mc)) // IsLeftToLine
                 vx += 180;
