@@ -53,9 +53,9 @@ namespace AstrologicalChartsFree
 				else
 					view.FindViewById<TextView>(Resource.Id.tvSignTo).Visibility = ViewStates.Gone;
 			}
-			// With no aspect links the list gets no adapter, even when text links exist, because
-			// those rows are served by the same adapter.
-			if (InfoCell.ListAspectLinks.Any())
+			// With neither aspect links nor text links the list gets no adapter; both kinds of rows
+			// are served by the same adapter.
+			if (InfoCell.ListAspectLinks.Any() || InfoCell.ListTextLinks.Any())
 				view.FindViewById<ListView>(Resource.Id.listViewOptsHouse).Adapter = new LinkAspectAdapter(act, InfoCell);
             builder.SetView(view);
 			return (builder.Create());
