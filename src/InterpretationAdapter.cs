@@ -23,8 +23,8 @@ namespace AstrologicalChartsFree
         Android.Net.Uri uriMy =
             Android.Net.Uri.Parse("https://play.google.com/store/apps/developer?id=example-developer");
         /// <summary>
-        /// Row views cached in creation order; index N holds the row for position N only because
-        /// GetView is asked for positions in order and rows are appended.
+        /// Row views cached by position; index N holds the row for position N, or null when that
+        /// row has not been built yet.
         /// </summary>
         List<View> views = new List<View>();
         public InterpretationAdapter(Activity context,List<Interpretation> items)
@@ -62,7 +62,8 @@ namespace AstrologicalChartsFree
         public void SetSelection(int position) {
             foreach (View v in views)
             {
-                v.SetBackgroundColor(backgoundColor);
+                if (v != null)
+                    v.SetBackgroundColor(backgoundColor);
             }
             views[position].SetBackgroundColor(selectedColor);
         }
@@ -70,7 +71,7 @@ namespace AstrologicalChartsFree
         {
             // Returns the cached row and ignores convertView, so handlers are attached only once
             // per row.
-            if (views.Count > position)
+            if (views.Count > position && views[position] != null)
             {
                 return views[position];
             }
@@ -136,7 +137,9 @@ namespace AstrologicalChartsFree
                     act.StartActivity(typeof(MyInterpretationSaveActivity));
                 };
             }
-            views.Add(view);
+            while (views.Count <= position)
+                views.Add(null);
+            views[position] = view;
             return view;
         }
         void GoToBuy(object sender, EventArgs e)
