@@ -103,7 +103,7 @@ namespace AstrologicalChartsFree
                     }
                     // Tenths digit of the value for the second spinner, whose positions equal the
                     // digits 0..9. Example: 3.7 gives full = 3 and part = 7.
-                    int part = (int)(10.0f * (parx.Value - full));
+                    int part = (int)System.Math.Round(10.0f * (parx.Value - full));
                     spPart.SetSelection(part);
                     spFull.ItemSelected += (object sender, AdapterView.ItemSelectedEventArgs e) =>
                     {
