@@ -87,7 +87,7 @@ namespace AstrologicalChartsFree
             if (!File.Exists(dbPath2))
             {
                 using (var br = Assets.Open(name))
-                using (var bw = File.Create(dbPath2))
+                using (var bw = File.Create(dbPath2 + ".tmp"))
                 {
                     br.CopyTo(bw);
                     bw.Flush();
@@ -95,6 +95,7 @@ namespace AstrologicalChartsFree
                     br.Flush();
                     br.Close();
                 }
+                File.Move(dbPath2 + ".tmp", dbPath2);
             }
         }
 
