@@ -328,6 +328,8 @@ namespace AstrologicalChartsFree
 
 		public void DeleteNatal()
 		{
+			if (this.NatalObject == null)
+				return;
 			StaticAstroData.Ndc.DeleteNatal(this.NatalObject);
 			this.LoadNatals();
 			// NatalObject still holds the deleted chart here, so its id is compared with the
