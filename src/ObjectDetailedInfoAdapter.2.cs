@@ -130,8 +130,8 @@ namespace AstrologicalChartsFree  {
 
 
         /// <summary>
-        /// convertView is ignored: cached views are returned by position, and a new one is inflated
-        /// only when position equals the cache size, because Views.Add appends rather than
+        /// convertView is ignored: cached views are returned by position, and any missing rows before
+        /// position are built first, because Views.Add appends rather than
         /// inserting at position.
         /// </summary>
         public override View GetView(int position, View convertView, ViewGroup parent) {
@@ -139,6 +139,10 @@ namespace AstrologicalChartsFree  {
                 return Views[position];
             }
             else {
+                while (Views.Count < position) {
+                    GetView(Views.Count, null, parent);
+                }
+
                 ObjectDetailedInfo obj = _Objects[position];
 
                 View view = act.LayoutInflater.Inflate(Resource.Layout.objInfoItemLayout, null);
