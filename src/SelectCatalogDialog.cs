@@ -79,8 +79,8 @@ namespace AstrologicalChartsFree
             int selectedId;
             if (SelectedCatalog == null)
             {
-                // With no catalog given, the last row is selected, not the "uncategorised" row.
-                selectedId = StaticAstroData.Ndc.Catalogs.Count;
+                // With no catalog given, the "uncategorised" row is selected.
+                selectedId = 0;
             }
             else
             {
