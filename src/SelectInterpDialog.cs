@@ -67,6 +67,24 @@ namespace AstrologicalChartsFree
         private string interpTextHouse2;
 
         /// <summary>
+        /// Used by the system when it recreates the fragment; the chart data is not kept, so the
+        /// recreated dialog closes itself.
+        /// </summary>
+        public SelectInterpDialog()
+        {
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            if (listObjects1 == null)
+            {
+                ShowsDialog = false;
+                DismissAllowingStateLoss();
+            }
+        }
+
+        /// <summary>
         /// Builds the section list. The two-chart layout is used only when the chart is dual and a
         /// second object list is given; otherwise only the first chart's planets, aspects and
         /// houses are offered.
