@@ -140,7 +140,7 @@ namespace AstrologicalChartsFree
             margin2 = margin / 2;
 
             // Taken from the primary model before rows may be switched to the base model. The base
-            // grid therefore uses the primary grid's last indices to choose the edge-cell layout.
+            // grid recomputes the last row index after the switch.
             int lastRowIndex = rows.Count - 1;
             int lastCellIndex = rows[0].Cells.Count-1;
 
@@ -311,6 +311,7 @@ namespace AstrologicalChartsFree
                 {
                     top1 =  height + StaticAstroData.SizeAsp;
                     rows = ViewModel0.Rows;
+                    lastRowIndex = rows.Count - 1;
                     width = (rows.Count * paceX) + paint.StrokeWidth;
                     canvas.DrawLine(paint.StrokeWidth, top1,
                         width, top1, paint);
