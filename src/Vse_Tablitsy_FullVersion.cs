@@ -184,13 +184,13 @@ namespace AstrologicalChartsFree
                         // With no ephemeris, the birth is treated as a day birth.
                         bool dayBirth = eph == null || eph.DayBirth();
 
-                        if (dayBirth && zod.Obitel == plSt)
+                        if ((dayBirth || zod.Obitel2 == Planet.Earth) && zod.Obitel == plSt)
                             return Zodiac.Ob;
-                        else if (!dayBirth && zod.Obitel2 == plSt)
+                        else if (!dayBirth && zod.Obitel2 != Planet.Earth && zod.Obitel2 == plSt)
                             return Zodiac.Ob;
-                        else if (dayBirth && zod.Izgnanie == plSt)
+                        else if ((dayBirth || zod.Izgnanie2 == Planet.Earth) && zod.Izgnanie == plSt)
                             return Zodiac.Iz;
-                        else if (!dayBirth && zod.Izgnanie2 == plSt)
+                        else if (!dayBirth && zod.Izgnanie2 != Planet.Earth && zod.Izgnanie2 == plSt)
                             return Zodiac.Iz;
                     }
                     else
