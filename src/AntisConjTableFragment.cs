@@ -219,6 +219,9 @@ namespace AstrologicalChartsFree
         {
             if (position < views.Count)
                 return views[position];
+            // Rows before position are built first, so each row is cached at its own position.
+            while (views.Count < position)
+                GetView(views.Count, null, parent);
 
             AntisesConjRow row = list[position];
             View view = act.LayoutInflater.Inflate(Resource.Layout.AntisConjTableRow, null);

@@ -113,10 +113,11 @@ namespace AstrologicalChartsFree
 
 			public override View GetView(int position, View convertView, ViewGroup parent)
 			{
-				// Rows are built in position order, so a position beyond the cache is always the
-				// next one to build.
+				// Rows before position are built first, so each row is cached at its own position.
 				if (position < listViews.Count)
 					return listViews[position];
+				while (listViews.Count < position)
+					GetView(listViews.Count, null, parent);
 				View row = act.LayoutInflater.Inflate(Resource.Layout.options_house_link_row, null);
 				ImageView img0 = row.FindViewById<ImageView>(Resource.Id.imgInstance);
 				ImageView img1 = row.FindViewById<ImageView>(Resource.Id.imgInstance2);

@@ -31,8 +31,7 @@ namespace AstrologicalChartsFree
 		public bool IsSecond { get; private set; }
 		bool showGmtDate;
 		/// <summary>
-		/// Rows are created once and cached in position order, so GetView must be asked for
-		/// positions in ascending order.
+		/// Rows are created once and cached by position; GetView builds any earlier row first.
 		/// </summary>
 		List<View> views = new List<View>();
 
@@ -133,6 +132,9 @@ namespace AstrologicalChartsFree
 			}
 			else
 			{
+				// Rows before position are built first, so each row is cached at its own position.
+				while (views.Count < position)
+					GetView(views.Count, null, parent);
 				// Positions from 14 up belong to the second chart, as does every row of an adapter
 				// built only for the second chart.
 				bool second = IsSecond || position > 13;

@@ -274,15 +274,16 @@ namespace AstrologicalChartsFree
             View v;
             if (position > 0)
             {
-                // This assumes rows are first requested in order 0, 1, 2, …, so that the next Add
-                // lands at index == position. Rows already cached are returned unchanged and never
-                // rebound.
+                // Rows before position are built first, so the next Add lands at index ==
+                // position. Rows already cached are returned unchanged and never rebound.
                 if (position < ListViews.Count)
                 {
                     v = ListViews[position];
                 }
                 else
                 {
+                    while (ListViews.Count < position)
+                        GetView(ListViews.Count, null, parent);
                     var item = HouseSetting.ListHouseSettings[position - 1];
                     v = act.LayoutInflater.Inflate(Resource.Layout.ParameterHouse, null);
                     v.FindViewById<TextView>(Resource.Id.house_name).Text = item.HomeNameShort;

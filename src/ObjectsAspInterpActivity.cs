@@ -72,6 +72,9 @@ namespace AstrologicalChartsFree
             {
                 return listView[position];
             }
+            // Rows before position are built first, so each row is cached at its own position.
+            while (listView.Count < position)
+                GetView(listView.Count, null, parent);
 
             var instAsp = listAspect[position];
 
