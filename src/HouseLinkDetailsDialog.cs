@@ -18,6 +18,10 @@ namespace AstrologicalChartsFree
 		Activity act;
 		public HouseLinkCell InfoCell { get; set; }
 
+		public HouseLinkDetailsDialog()
+		{
+		}
+
 		public HouseLinkDetailsDialog(Activity pa, HouseLinkCell cell)
 		{
 			act = pa;
@@ -26,6 +30,13 @@ namespace AstrologicalChartsFree
 
 		public override Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
+			// Android recreates the fragment with the parameterless constructor and no cell, so
+			// that instance is dismissed instead of shown.
+			if (act == null)
+			{
+				Dismiss();
+				return new AlertDialog.Builder(Activity).Create();
+			}
 			AlertDialog.Builder builder = new AlertDialog.Builder(act);
 			View view = act.LayoutInflater.Inflate(Resource.Layout.house_link_details_dialog, null);
 			// HouseNumber is 1-based while ListHouseSettings is 0-based, so house 1 reads index 0.

@@ -22,6 +22,10 @@ namespace AstrologicalChartsFree
 		List<string> titles = new List<string>();
 		List<List<View>> listCellsViews;
 
+		public HouseLinkParametersDialog()
+		{
+		}
+
 		public HouseLinkParametersDialog(Activity pa, LinksHousesViewModel vm, List<List<View>> listCells)
 		{
 			act = pa;
@@ -37,6 +41,13 @@ namespace AstrologicalChartsFree
 
 		public override Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
+			// Android recreates the fragment with the parameterless constructor and no model, so
+			// that instance is dismissed instead of shown.
+			if (act == null)
+			{
+				Dismiss();
+				return new AlertDialog.Builder(Activity).Create();
+			}
 			var builder = new AlertDialog.Builder(act);
 			View view = act.LayoutInflater.Inflate(Resource.Layout.houseLinkparameters, null);
 			chb = view.FindViewById<CheckBox>(Resource.Id.checkBoxIsCurrent);

@@ -31,6 +31,10 @@ namespace AstrologicalChartsFree
         /// <summary>
         /// A null cat means no catalog is set yet.
         /// </summary>
+        public SelectCatalogDialog()
+        {
+        }
+
         public SelectCatalogDialog(Action<CatalogNatal> act, CatalogNatal cat)
         {
             action = act;
@@ -39,6 +43,13 @@ namespace AstrologicalChartsFree
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            // Android recreates the fragment with the parameterless constructor and no callback,
+            // so that instance is dismissed instead of shown.
+            if (action == null)
+            {
+                Dismiss();
+                return new AlertDialog.Builder(Activity).Create();
+            }
             var builder = new AlertDialog.Builder(Activity);
             var view = Activity.LayoutInflater.Inflate(Resource.Layout.select_catalog, null);
 

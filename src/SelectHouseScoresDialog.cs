@@ -40,6 +40,10 @@ namespace AstrologicalChartsFree
 			showPlanets = list2.ToArray();
 		}
 
+		public SelectHouseScoresDialog()
+		{
+		}
+
 		public SelectHouseScoresDialog(Activity pa, HouseSetting hs, View view, HouseScoresAdapter adapt)
 		{
 			act = pa;
@@ -50,6 +54,13 @@ namespace AstrologicalChartsFree
 
 		public override Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
+			// Android recreates the fragment with the parameterless constructor and no house, so
+			// that instance is dismissed instead of shown.
+			if (act == null)
+			{
+				Dismiss();
+				return new AlertDialog.Builder(Activity).Create();
+			}
             AlertDialog.Builder builder = new AlertDialog.Builder(act);
             View view = act.LayoutInflater.Inflate(Resource.Layout.aph_home_score, null);
 			view.FindViewById<TextView>(Resource.Id.tvHomeName).Text = houseSetting.HomeNameShort;

@@ -207,6 +207,9 @@ namespace AstrologicalChartsFree
     /// </summary>
     public class SelectIntervHourDialog : SelectIntervMinuteDialog
     {
+        public SelectIntervHourDialog()
+        {
+        }
         public SelectIntervHourDialog(Button button1, Button button2, Dictionary<int,int> dict, int n) :
             base(button1, button2, dict, n)
         {
