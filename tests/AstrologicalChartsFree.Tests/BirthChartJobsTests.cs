@@ -72,6 +72,12 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("-- AlertDialog \"Confirm delete\"", screens[3]);
                 Assert.DoesNotContain("Ada Lovelace", screens[4]);
                 Assert.Contains(" | Arnold Schwarzenegger\n", screens[4]);
+
+                // In a new, empty catalog no chart is chosen, and Delete deletes nothing.
+                screens = device.Run("menu item_natals", "click btnCatalog", "click btnAdd", "text txtNameCatalog Friends",
+                    "click btnSave", "dialog positive", "menu item_natal_delete", "dialog positive");
+                Assert.DoesNotContain("error:", device.Output);
+                Assert.Contains("#btnCatalog Button \"Friends\"\n#listGetChart ListView\n", screens[8]);
             }
         }
 
@@ -134,6 +140,12 @@ namespace AstrologicalChartsFree.Tests
                 Assert.Contains("#btnCatalog Button \"Family\"", screens[16]);
                 Assert.Contains(" | Arnold Schwarzenegger\n", screens[16]);
                 Assert.DoesNotContain("Bruce Willis", screens[16]);
+
+                // "All" chosen, the dialog opens on its row, and OK keeps it.
+                screens = device.Run("menu item_natals", "click btnCatalog", "item catalog_list 0", "dialog positive",
+                    "click btnCatalog", "dialog positive");
+                Assert.Contains("*0: Uncategorised", screens[5]);
+                Assert.Contains("#btnCatalog Button \"All\"", screens[6]);
             }
         }
 

@@ -160,6 +160,11 @@ namespace AstrologicalChartsFree.Tests
                 var second = device.Run("menu item_lords");
                 Assert.Equal("[4] | [0]", Row(second[1], 4));
                 Assert.Contains("Spinner [1]\n  rows: Modern rulers | *Classical rulers", second[1]);
+
+                // Night birth under day and night rulers: Capricorn has no second ruler, so the
+                // Moon there is in its detriment by the first.
+                var third = device.Run("menu item_search_natal", "item lvNatalSearchDialog 0", "menu item_info");
+                Assert.EndsWith("| VI | 12  | Detriment", Row(third[3], 1));
             }
         }
 
