@@ -28,33 +28,33 @@ namespace AstrologicalChartsFree
             double hSecond = (ramc + 120) * nepi;
             double hThird = (ramc + 150) * nepi;
 
-            // First is taken as the MC, so it is turned by 180° together with mc below.
-            double first = mc, second = pi * Math.Atan(Math.Tan(hEleven) / cose), third = pi * Math.Atan(Math.Tan(hTwelv) / cose), 
-                eleven = pi * Math.Atan(Math.Tan(hSecond) / cose), twelvth = pi * Math.Atan(Math.Tan(hThird) / cose);
+            // Tenth is taken as the MC, so it is turned by 180° together with mc below.
+            double tenth = mc, eleventh = pi * Math.Atan(Math.Tan(hEleven) / cose), twelvth = pi * Math.Atan(Math.Tan(hTwelv) / cose), 
+                second = pi * Math.Atan(Math.Tan(hSecond) / cose), third = pi * Math.Atan(Math.Tan(hThird) / cose);
 
-            double eleventh = pi * Math.Atan(Math.Tan(hFirst) / cose);
+            double first = pi * Math.Atan(Math.Tan(hFirst) / cose);
 
             double vx = GetVertex(ramc);
 
             if (ramc > 90 && ramc <= 270)
                 {
-                asc += 180; mc += 180; first += 180;
+                asc += 180; mc += 180; tenth += 180;
                 }
             if (StaticAstroData.IsLeftToLine(vx, mc)) // IsLeftToLine
                 vx += 180;
             
-            // Every angle, including first, gets the same sidereal offset so the cusps keep their
+            // Every angle, including tenth, gets the same sidereal offset so the cusps keep their
             // spacing.
             if (eph.DeltaSid > 0)
                 {
-                asc -= eph.DeltaSid; mc -= eph.DeltaSid;  first -= eph.DeltaSid; second -= eph.DeltaSid;
-                third -= eph.DeltaSid; eleven -= eph.DeltaSid; eleventh -= eph.DeltaSid; twelvth -= eph.DeltaSid;
+                asc -= eph.DeltaSid; mc -= eph.DeltaSid;  tenth -= eph.DeltaSid; eleventh -= eph.DeltaSid;
+                twelvth -= eph.DeltaSid; second -= eph.DeltaSid; first -= eph.DeltaSid; third -= eph.DeltaSid;
                 vx -= eph.DeltaSid;
                 }
 
             // Arguments follow the ten-angle constructor order: first, second, third, tenth,
             // eleventh, twelfth.
-            HousesGroup = new Houses(ramc, mc, asc, eleventh, eleven, twelvth, first, second, third, vx);
+            HousesGroup = new Houses(ramc, mc, asc, first, second, third, tenth, eleventh, twelvth, vx);
             return HousesGroup;
             }
 
