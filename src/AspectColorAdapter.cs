@@ -256,8 +256,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                         // The swatch keeps the current mode by re-adding 8 when dark is checked.
                         // It also updates the idColor field, so the light and dark handlers
                         // work from the swatch chosen last.
-                        int co = idColor = rbDark.Checked ? 8 : 0;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 8 : 0;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.White;
                     }
                 };
@@ -266,8 +266,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 1) rb2.Checked = true;
                 rb2.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 9 : 1;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 9 : 1;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.Beige;
                     }
                 };
@@ -276,8 +276,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 2) rb3.Checked = true;
                 rb3.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 10 : 2;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 10 : 2;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.LightYellow;
                     }
                 };
@@ -286,8 +286,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 3) rb4.Checked = true;
                 rb4.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 11 : 3;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 11 : 3;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.Bisque;
                     }
                 };
@@ -296,8 +296,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 4) rb5.Checked = true;
                 rb5.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 12 : 4;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 12 : 4;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.PaleGoldenrod;
                     }
                 };
@@ -306,8 +306,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 5) rb6.Checked = true;
                 rb6.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 13 : 5;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 13 : 5;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.Thistle;
                     }
                 };
@@ -316,8 +316,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 6) rb7.Checked = true;
                 rb7.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 14 : 6;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 14 : 6;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.LightCyan;
                     }
                 };
@@ -326,8 +326,8 @@ public class AspectColorAdapter : BaseAdapter<Aspect> {
                 if (id == 7) rb8.Checked = true;
                 rb8.CheckedChange += (object sender, RadioButton.CheckedChangeEventArgs e) => {
                     if (e.IsChecked) {
-                        int co = idColor = rbDark.Checked ? 15 : 7;
-                        SettingsDataContext.SetInt("Background", co);
+                        idColor = rbDark.Checked ? 15 : 7;
+                        SettingsDataContext.SetInt("Background", idColor);
                         StaticAstroData.Background = Color.LightBlue;
                     }
                 };
