@@ -74,16 +74,6 @@ namespace AstrologicalChartsFree
         {
         }
 
-        public override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
-            if (listObjects1 == null)
-            {
-                ShowsDialog = false;
-                DismissAllowingStateLoss();
-            }
-        }
-
         /// <summary>
         /// Builds the section list. The two-chart layout is used only when the chart is dual and a
         /// second object list is given; otherwise only the first chart's planets, aspects and
@@ -147,6 +137,11 @@ namespace AstrologicalChartsFree
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            if (listObjects1 == null)
+            {
+                Dismiss();
+                return new AlertDialog.Builder(Activity).Create();
+            }
             AlertDialog.Builder builder = new AlertDialog.Builder(this.Activity);
 
             View view = this.Activity.LayoutInflater.Inflate(Resource.Layout.selectinterp_dialog, null);

@@ -1,6 +1,6 @@
 // Stand-in for Android.App fragments (Mono.Android): a transaction's Add or Replace attaches the
 // fragment to the activity, makes its view (OnCreateView) and puts it in the container;
-// DialogFragment.Show runs OnCreate, then shows the dialog of OnCreateDialog.
+// DialogFragment.Show shows the dialog of OnCreateDialog.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -17,8 +17,6 @@ namespace Android.App
         internal int ContainerId;
 
         public string GetString(int resId) { return Application.Context.GetString(resId); }
-
-        public virtual void OnCreate(Bundle savedInstanceState) { }
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }
     }
@@ -47,7 +45,6 @@ namespace Android.App
                 fragment.Activity = Activity;
                 fragment.ContainerId = containerId;
                 added.Add(fragment);
-                fragment.OnCreate(null);
                 fragment.RootView = fragment.OnCreateView(Activity.LayoutInflater, container, null);
                 if (fragment.RootView != null) container.AddView(fragment.RootView);
             }
@@ -78,15 +75,10 @@ namespace Android.App
 
         public Dialog Dialog { get; private set; }
 
-        /// <summary>False: the fragment is not shown as a dialog.</summary>
-        public bool ShowsDialog { get; set; } = true;
-
         public virtual void Show(FragmentManager manager, string tag)
         {
             Activity = manager.Activity;
             dismissed = false;
-            OnCreate(null);
-            if (dismissed || !ShowsDialog) return;
             var dialog = OnCreateDialog(null);
             if (dismissed) return;
             Dialog = dialog;
@@ -107,8 +99,6 @@ namespace Android.App
             dismissed = true;
             Dialog?.Dismiss();
         }
-
-        public void DismissAllowingStateLoss() { Dismiss(); }
 
         public virtual void OnCancel(IDialogInterface dialog) { }
         public virtual void OnDismiss(IDialogInterface dialog) { }
