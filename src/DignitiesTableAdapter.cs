@@ -101,15 +101,15 @@ namespace AstrologicalChartsFree
         }
 
         /// <summary>
-        /// Each row view is built once and cached by position. convertView is ignored, so
-        /// positions may be requested in any order.
+        /// Each row view is built once and cached by position. convertView is ignored, so the rows
+        /// before a position are built first.
         /// </summary>
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            while (views.Count <= position)
-                views.Add(null);
-            if (views[position] != null)
+            if (position < views.Count)
                 return views[position];
+            while (views.Count < position)
+                GetView(views.Count, null, parent);
 
             TableValuesRow row = list[position];
 
@@ -183,7 +183,7 @@ namespace AstrologicalChartsFree
 			if (position < inFullPro.Count)
 				view.FindViewById<TextView>(Resource.Id.txtInFullPro).Text = inFullPro[position];
             
-			views[position] = view;
+			views.Add(view);
 			return view;
 		}
 

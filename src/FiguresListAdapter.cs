@@ -22,7 +22,6 @@ namespace AstrologicalChartsFree
         private Color backgroundColor;
         private Color selectColor;
         List<View> views = new List<View>();
-        List<AspectFigure> viewItems = new List<AspectFigure>();
 
         public FiguresListAdapter(Activity context, List<AspectFigure> items)
         {
@@ -57,13 +56,15 @@ namespace AstrologicalChartsFree
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            // Returns the cached view for the figure at this position if it was already built.
-            AspectFigure item = lines[position];
-            int cached = viewItems.IndexOf(item);
-            if(cached >= 0)
+            // Returns the cached view for any position already built; the rows before a position
+            // are built first, so each row is cached at its own position.
+            if(views.Count > position)
             {
-                return views[cached];
+                return views[position];
             }
+            while (views.Count < position)
+                GetView(views.Count, null, parent);
+            AspectFigure item = lines[position];
 
             View view = act.LayoutInflater.Inflate(Resource.Layout.aspectFigureRow, null);
             view.SetBackgroundColor(backgroundColor);
@@ -154,8 +155,7 @@ namespace AstrologicalChartsFree
                     }
                 };
             }
-            // The new view is appended together with its figure, so it is found by figure.
-            viewItems.Add(item);
+            // The rows before it were built first, so the new view is appended at its position.
             views.Add(view);
             return view;
         }

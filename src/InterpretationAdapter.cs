@@ -23,8 +23,8 @@ namespace AstrologicalChartsFree
         Android.Net.Uri uriMy =
             Android.Net.Uri.Parse("https://play.google.com/store/apps/developer?id=example-developer");
         /// <summary>
-        /// Row views cached by position; index N holds the row for position N, or null when that
-        /// row has not been built yet.
+        /// Row views cached by position; GetView builds the rows before a position first, so index N
+        /// holds the row for position N.
         /// </summary>
         List<View> views = new List<View>();
         public InterpretationAdapter(Activity context,List<Interpretation> items)
@@ -62,8 +62,7 @@ namespace AstrologicalChartsFree
         public void SetSelection(int position) {
             foreach (View v in views)
             {
-                if (v != null)
-                    v.SetBackgroundColor(backgoundColor);
+                v.SetBackgroundColor(backgoundColor);
             }
             views[position].SetBackgroundColor(selectedColor);
         }
@@ -71,10 +70,12 @@ namespace AstrologicalChartsFree
         {
             // Returns the cached row and ignores convertView, so handlers are attached only once
             // per row.
-            if (views.Count > position && views[position] != null)
+            if (views.Count > position)
             {
                 return views[position];
             }
+            while (views.Count < position)
+                GetView(views.Count, null, parent);
             var line = lines[position];
             var view = act.LayoutInflater.Inflate(Resource.Layout.InterpretationLine,null);
             view.SetBackgroundColor(backgoundColor);
@@ -137,9 +138,7 @@ namespace AstrologicalChartsFree
                     act.StartActivity(typeof(MyInterpretationSaveActivity));
                 };
             }
-            while (views.Count <= position)
-                views.Add(null);
-            views[position] = view;
+            views.Add(view);
             return view;
         }
         void GoToBuy(object sender, EventArgs e)
