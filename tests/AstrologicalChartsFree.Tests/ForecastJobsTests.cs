@@ -50,7 +50,9 @@ namespace AstrologicalChartsFree.Tests
                 int withoutMoon = Rows(screens[4], "listView1").Length;
                 Assert.True(withoutMoon < all);
                 Assert.Equal(all - withoutMoon, Rows(screens[5], "listView1").Length);
-                Assert.Matches("0: \\w+ Transit Moon - ", screens[7]);
+                // The first date left is the Moon's aspect to a natal planet or its entry into a
+                // natal house, whichever comes first from now.
+                Assert.Matches("0: (\\w+ Transit Moon - |Transit Moon in \\d+ house)", screens[7]);
             }
         }
 
