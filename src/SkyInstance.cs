@@ -433,10 +433,10 @@ namespace AstrologicalChartsFree
             skyInst.Add(new SkyInstance(Planet.Selena, 2130968955, 2130968954, 2130968956, 2131362085,
                           eph => eph.NullValue, eph => eph.NullValue, eph => eph.OtherState));
 
-            skyInst.Add(new SkyInstance(Planet.NodeUpTrue, 2130968878, 2130968877, 2130968879, 2131362075,
+            skyInst.Add(new SkyInstance(Planet.NodeUpMidle, 2130968878, 2130968877, 2130968879, 2131362075,
                           eph => eph.NullValue, eph => eph.NullValue, eph => eph.OtherState));
 
-            skyInst.Add(new SkyInstance(Planet.NodeDownTrue, 2130968875, 2130968874, 2130968876, 2131362073,
+            skyInst.Add(new SkyInstance(Planet.NodeDownMidle, 2130968875, 2130968874, 2130968876, 2131362073,
                           eph => eph.NullValue, eph => eph.NullValue, eph => eph.OtherState));
 
             skyInst.Add(new SkyInstance(Planet.LilitInt, 2130968820, 2130968819, 2130968821, 2131362068,
