@@ -2286,7 +2286,7 @@ namespace AstrologicalChartsFree
             hb.LngHours = StaticAstroData.CurrentLng;
 
             List<ExactAspectInfoDate> asps = new List<ExactAspectInfoDate>();
-            DateTime dt1 = from != 0 ? new DateTime(from, 1, 1)
+            DateTime dt1 = from > 0 ? new DateTime(from, 1, 1)
                             : (StaticAstroData.CurrentDateTime.AddHours(-StaticAstroData.CurrentGmt)).Date;
             DateTime dt2 = new DateTime(to + 1, 1, 1);
             if (from < 0)
