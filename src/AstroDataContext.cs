@@ -1960,6 +1960,9 @@ namespace AstrologicalChartsFree
             
             Dictionary<HouseSetting, double> homesNatal = StaticAstroData.Hb.GetHouseNameAngleFull;
             IEnumerable<Aspect> asps = Aspect.ListActiveAspects;
+            // The extra cusp aspects leave out the conjunction and the opposition, which the cusp
+            // and axis hits already give.
+            IEnumerable<Aspect> aspsNo0180 = asps.Where(a => a.Type != AspectType.Asp0 && a.Type != AspectType.Asp180);
             Aspect aspM0 = Aspect.ListAspect[0];
             Aspect aspM180 = Aspect.ListAspect[1];
 
@@ -2036,20 +2039,20 @@ namespace AstrologicalChartsFree
                                 if (dtOrb > dtStart)
                                     yield return new AspectDual(natalHome.Key, planetSetting, aspM0, dtOrb);
                             }
+                        }
 
-                            // дополнительные аспекты на куспиды
-                            if (HouseSetting.ListHouseSettings[0].IsAspectUse)
+                        // дополнительные аспекты на куспиды
+                        if (HouseSetting.ListHouseSettings[0].IsAspectUse)
+                        {
+                            KeyValuePair<HouseSetting, double> natalHome1 = homesNatal.ElementAt(0);
+                            foreach (Aspect asp in aspsNo0180)
                             {
-                                KeyValuePair<HouseSetting, double> natalHome1 = homesNatal.ElementAt(0);
-                                foreach (Aspect asp in asps)
+                                AspectDelta aspDelt = asp.IsAspectingExactly(natalHome1.Value, angle0, angle);
+                                if (aspDelt.IsMidle)
                                 {
-                                    aspDelt = asp.IsAspectingExactly(natalHome1.Value, angle0, angle);
-                                    if (aspDelt.IsMidle)
-                                    {
-                                        DateTime dtOrb = GetAspectDirectionDate(aspDelt, pos0, dt0);
-                                        if (dtOrb > dtStart)
-                                            yield return new AspectDual(natalHome1.Key, planetSetting, asp, dtOrb);
-                                    }
+                                    DateTime dtOrb = GetAspectDirectionDate(aspDelt, pos0, dt0);
+                                    if (dtOrb > dtStart)
+                                        yield return new AspectDual(natalHome1.Key, planetSetting, asp, dtOrb);
                                 }
                             }
                         }
@@ -2076,7 +2079,7 @@ namespace AstrologicalChartsFree
                             // дополнительные аспекты на куспиды
                             if (HouseSetting.ListHouseSettings[0].IsAspectUse)
                             {
-                                foreach (Aspect asp in asps)
+                                foreach (Aspect asp in aspsNo0180)
                                 {
                                     aspDeltAsc = asp.IsAspectingExactly(StaticAstroData.Hb.HousesGroup.Asc, angle0, angle);
                                     if (aspDeltAsc.IsMidle)
