@@ -274,16 +274,18 @@ namespace AstrologicalChartsFree
 
         public float GetSpeed(SkyInstance planet)
         {
-            // Without ef0, speed is the plain one-day difference, and it is always made positive.
-            // Retrograde motion therefore shows as a value near 360.
+            // Without ef0, speed is the plain one-day difference, unwrapped across 0 Aries as
+            // below, so retrograde motion stays negative.
             if (EphLast == null)
             {
                 if (EphStart == null)
                     return 0;
                 var e1 = planet. PropertyFunc(EphStart);
                 var d = planet. PropertyFunc(EphEnd) - e1;
-                if (d < 0)
-                    d += 360;
+                if (d > 30f)
+                    d -= 360f;
+                if (d < -30f)
+                    d += 360f;
                 return d;
             }
             var delta0 = planet.PropertyFunc(this.EphLast);
