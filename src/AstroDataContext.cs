@@ -3843,6 +3843,14 @@ namespace AstrologicalChartsFree
                     " as Angle, DeltaSid FROM EphemeridesGeo WHERE DateId>=datetime(?) AND DateId<=datetime(?)",
                     StaticAstroData.ToDateSqlite(dt1), StaticAstroData.ToDateSqlite(dt2));
 
+            if (ZodType > 1)
+            {
+                foreach (EphemerideOne e in poss)
+                {
+                    e.DeltaSid += SidIncr;
+                }
+            }
+
             if (poss.Count > 3)
             {
                 for (int i = 1; i < poss.Count - 2; i++)
@@ -3917,16 +3925,13 @@ namespace AstrologicalChartsFree
 
         /// <summary>
         /// Records a state with the longitude extrapolated by part days at speed sp2, in sidereal
-        /// terms when a sidereal mode is on. Only mode 2 adds its offset here.
+        /// terms when a sidereal mode is on.
         /// </summary>
         private void AddStateCicleDate(string state, List<StateCicleDate> result, double part,
                     EphemerideOne a1, double sp2, List<TimeZoneValues> tzvs)
         {
             if (ZodType > 0)
             {
-                if (ZodType == 2)
-                    a1.DeltaSid += SidIncr;
-
                 result.Add(new StateCicleDate(state, a1.GetSidVal() + part * sp2, a1.DateId.AddDays(part), tzvs));
             }
             else

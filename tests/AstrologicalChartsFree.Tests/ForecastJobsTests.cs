@@ -137,18 +137,27 @@ namespace AstrologicalChartsFree.Tests
             using (var device = new DeviceSession())
             {
                 var screens = device.Run("menu item_retrograde", "click btnDate1", "date 2025 1 1", "click btnDate2",
-                    "date 2025 12 31", "click btnCalc", "back", "menu item_retrograde");
+                    "date 2025 12 31", "click btnCalc", "back", "menu item_retrograde", "back",
+                    "menu item_settings", "item spZod 2", "back", "menu item_retrograde", "click btnCalc", "back",
+                    "menu item_settings", "item spZod 4", "back", "menu item_retrograde", "click btnCalc");
 
                 // Mercury turned retrograde on 15 Mar, 18 Jul and 9 Nov 2025 and direct on 7 Apr,
                 // 11 Aug and 29 Nov, at about 9°35' Aries, 26°49' Pisces, 15°34' Leo, 4°14' Leo,
                 // 6°51' Sagittarius and 20°42' Scorpio.
-                var stations = Rows(screens[6], "lvDates").Select(r => r.Split(" | "))
+                Func<string, string[]> stations = screen => Rows(screen, "lvDates").Select(r => r.Split(" | "))
                     .Where(r => r[0] == "RS" || r[0] == "DS")
-                    .Select(r => r[0] + " " + Date(r[1]).ToString("MM-dd", CultureInfo.InvariantCulture) + " " + r[3]);
+                    .Select(r => r[0] + " " + Date(r[1]).ToString("MM-dd", CultureInfo.InvariantCulture) + " " + r[3]).ToArray();
                 Assert.Equal(new[] { "RS 03-15 9°34'", "DS 04-07 26°50'", "RS 07-18 15°34'", "DS 08-11 4°15'",
-                    "RS 11-09 6°51'", "DS 11-29 20°43'" }, stations);
+                    "RS 11-09 6°51'", "DS 11-29 20°43'" }, stations(screens[6]));
                 Assert.Equal(new DateTime(2025, 1, 1), Date(Text(screens[8], "btnDate1")));
                 Assert.Equal(new DateTime(2025, 12, 31), Date(Text(screens[8], "btnDate2")));
+                // In the sidereal zodiacs of Fagan-Bradley and Raman (ayanamsa about 25°06' and
+                // 22°46') each station stands that much earlier, the one of 29 Nov, found on the
+                // same day as the slowing before it, included.
+                Assert.Equal(new[] { "RS 03-15 14°28'", "DS 04-07 1°44'", "RS 07-18 20°28'", "DS 08-11 9°09'",
+                    "RS 11-09 11°44'", "DS 11-29 25°37'" }, stations(screens[14]));
+                Assert.Equal(new[] { "RS 03-15 16°48'", "DS 04-07 4°04'", "RS 07-18 22°48'", "DS 08-11 11°29'",
+                    "RS 11-09 14°04'", "DS 11-29 27°57'" }, stations(screens[20]));
             }
         }
 
